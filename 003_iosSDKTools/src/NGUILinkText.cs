@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NGUILinkText : MonoBehaviour {
+	public string linkText;
+
+}
