@@ -1,7 +1,6 @@
 using UnityEngine;
 using InterSource;
 using InterMsg;
-using MiniJSON;
 
 public class FullShieldOption
 {

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.IO;
 using System.Text;
-using MiniJSON;
-using AFMsg;
 using System.Xml;
 
 public class LoginController : MonoBehaviour

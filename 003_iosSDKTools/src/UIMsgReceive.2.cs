@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using InterMsg;
 using UnityEngine;
-using InterMsg.Fight;
 using ZalvaNo;
 
 
