@@ -123,6 +123,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(r.type) == null) AddComponent(r.type);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
@@ -289,6 +291,12 @@ namespace UnityEngine
         {
             get { return mParent == null ? localPosition : mParent.position + Vector3.Scale(mParent.lossyScale, localPosition); }
             set { localPosition = mParent == null ? value : Vector3.Unscale(value - mParent.position, mParent.lossyScale); }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
         }
 
         public Quaternion rotation

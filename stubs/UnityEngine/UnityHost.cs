@@ -25,18 +25,18 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += FrameTime;
 
-            foreach (MonoBehaviour mb in Live())
+            foreach (MonoBehaviour mb in Live<MonoBehaviour>())
             {
                 if (mb.started || !Live(mb)) continue;
                 mb.started = true;
                 object r = Call(mb, "Start");
                 if (r is System.Collections.IEnumerator) mb.StartCoroutine((System.Collections.IEnumerator)r);
             }
-            foreach (MonoBehaviour mb in Live())
+            foreach (MonoBehaviour mb in Live<MonoBehaviour>())
                 if (mb.started && Live(mb)) Call(mb, "Update");
             ResumeCoroutines(false);
             RunInvokes();
-            foreach (MonoBehaviour mb in Live())
+            foreach (MonoBehaviour mb in Live<MonoBehaviour>())
                 if (mb.started && Live(mb)) Call(mb, "LateUpdate");
             ResumeCoroutines(true);
             DestroyDue();
@@ -77,6 +77,9 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             Application.Reset();
             WWW.backend = null;
+            Screen.Reset();
+            Input.Reset();
+            quicksdk.QuickSDK.Reset();
         }
 
         /// <summary>Builds a prefab: an object outside the scene, with no lifecycle until copied.</summary>
@@ -87,16 +90,17 @@ namespace UnityEngine
             return go;
         }
 
-        static List<MonoBehaviour> Live()
+        // The enabled components of type T on active scene objects, in creation order.
+        internal static List<T> Live<T>() where T : Behaviour
         {
-            var list = new List<MonoBehaviour>();
+            var list = new List<T>();
             foreach (GameObject go in objects.ToArray())
             {
                 if (!go.inScene || !go.activeInHierarchy) continue;
                 foreach (Component c in go.components.ToArray())
                 {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null && mb.enabled && !mb.destroyed) list.Add(mb);
+                    T b = c as T;
+                    if (b != null && b.enabled && !b.destroyed) list.Add(b);
                 }
             }
             return list;
