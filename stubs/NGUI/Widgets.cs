@@ -92,6 +92,8 @@ public class UITexture : UIWidget
 
 public class UIPanel : MonoBehaviour
 {
+    public int depth;
+    public Vector4 baseClipRegion;
     [SerializeField] float mAlpha = 1f;
 
     /// <summary>Clamped to 0..1, as NGUI does.</summary>

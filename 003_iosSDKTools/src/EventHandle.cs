@@ -1,0 +1,48 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// SDK事件：渠道标识、区服列表类型、支付
+/// </summary>
+public class EventHandle
+{
+    public enum mServerType
+    {
+        getServerList,
+        getServerListTest
+    }
+
+    public static readonly EventHandle Instance = new EventHandle();
+
+    public bool isAlert;                                //调试时弹出提示
+    public string channelNameMark = string.Empty;       //渠道标识
+    public mServerType mGameServerType = mServerType.getServerList;
+    public string mGameServerRes = string.Empty;        //区服资源标识
+
+    /// <summary>
+    /// 按渠道标识向后台取区服列表类型，回复 {"type":"test"或其他,"res":"..."}
+    /// </summary>
+    public IEnumerator getGameServerTpye()
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("func", "getGameServerType");
+        form.AddField("channel", channelNameMark);
+        WWW www = new WWW("http://" + config.PHPIP + "/server/getjson.php", form);
+        yield return www;
+        if (www.error == null)
+        {
+            JsonData jd = JsonMapper.ToObject(www.text);
+            mGameServerType = (string)jd["type"] == "test" ? mServerType.getServerListTest : mServerType.getServerList;
+            mGameServerRes = (string)jd["res"];
+        }
+    }
+
+    /// <summary>
+    /// 把订单交给SDK支付；到帐由服务器回调处理，客户端只记录结果
+    /// </summary>
+    public IEnumerator Pay(quicksdk.OrderInfo order)
+    {
+        yield return null;
+        Debug.Log(quicksdk.QuickSDK.getInstance().pay(order) ? "支付成功" : "支付未完成");
+    }
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// 活动奖励物品：数据 "类型IDx数量"，显示数量，物品定义到了后加载图标
+/// </summary>
+public class RechargeItem : MonoBehaviour
+{
+    public UITexture ItemTex;   //图标
+    public UILabel Num;         //数量
+    public int TypeID;
+
+    public void Init(string value)
+    {
+        string[] parts = value.Split('x');
+        int.TryParse(parts[0], out TypeID);
+        Num.text = parts.Length > 1 ? parts[1] : string.Empty;
+        StartCoroutine(LoadIcon());
+    }
+
+    IEnumerator LoadIcon()
+    {
+        //没有物品定义时向服务器请求，每0.5秒检查一次
+        if (!Global.mInterClient.mItemDesp2.ContainsKey(TypeID))
+        {
+            Global.mInterClient.GetItemDesp(TypeID, string.Empty);
+        }
+        while (!Global.mInterClient.mItemDesp2.ContainsKey(TypeID))
+        {
+            yield return new WaitForSeconds(0.5f);
+        }
+        string icon = ToolsID2String.tran(Global.mInterClient.mItemDesp2[TypeID].mIconID);
+        Global.netload.LoadData("data/i/" + icon + ".png", LoadDone, null, false);
+    }
+
+    void LoadDone(object retValue, object param)
+    {
+        if (retValue != null)
+        {
+            ItemTex.mainTexture = Global.byte2texture((byte[])retValue);
+        }
+    }
+}
