@@ -17,6 +17,7 @@ namespace Game.Tests
         protected HostTest()
         {
             UnityHost.Reset();
+            Clean();
             Directory.CreateDirectory(dir);
             Application.logMessageReceived += OnLog;
         }
@@ -39,10 +40,37 @@ namespace Game.Tests
             return path;
         }
 
+        /// <summary>Writes a file into the hot-update folder (RunScript's data path).</summary>
+        protected string Hot(string relative, string text)
+        {
+            string path = RunScript.LOCAL_VERSION_FILE_PATH_IO + RunScript.platdform + relative;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        /// <summary>A UI bundle as the game loads it: its file in the hot-update folder, its prefab.</summary>
+        protected GameObject Bundle(string name, params Type[] components)
+        {
+            Hot(name + ".assetbundle", name);
+            GameObject prefab = UnityHost.Prefab(name);
+            foreach (Type t in components) prefab.AddComponent(t);
+            AssetBundle.Register(name, prefab);
+            return prefab;
+        }
+
+        // The engine's default folders (data, streaming assets) start empty in every test.
+        static void Clean()
+        {
+            foreach (string d in new[] { Application.persistentDataPath, Application.streamingAssetsPath })
+                if (Directory.Exists(d)) Directory.Delete(d, true);
+        }
+
         public virtual void Dispose()
         {
             Application.logMessageReceived -= OnLog;
             UnityHost.Reset();
+            Clean();
             try { Directory.Delete(dir, true); } catch (IOException) { }
         }
     }
