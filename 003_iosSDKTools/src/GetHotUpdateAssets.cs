@@ -35,6 +35,10 @@ public class GetHotUpdateAssets {
 
 	public static void init(MonoBehaviour mono)
 	{
+		// a new load starts afresh (the lists are static and outlive scene 0)
+		list_getAllAssets_path.Clear();
+		dic_getAllAssets_bytes.Clear();
+		dic_getAllAssets_assetBundle.Clear();
 		getAllFolderFiles(RunScript.LOCAL_VERSION_FILE_PATH_IO +  RunScript.platdform);
 		ReadFileInList (ref list_getAssets_types,typeFileName);
 		ReadFileInList (ref list_getSpecialAssetBundle_names,specialABFileName);

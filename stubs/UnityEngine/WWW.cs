@@ -69,6 +69,8 @@ namespace UnityEngine
         {
             try
             {
+                // As in Unity, a local absolute path (streamingAssetsPath off Android) is a file url.
+                if (Path.IsPathRooted(address)) address = "file://" + address;
                 if (address.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
                 {
                     string path = address.Substring(7);
