@@ -21,8 +21,8 @@ public class AFFrameAnimation : MonoBehaviour
 
 	void Start()
 	{
-		this.SetupCacheFrameStrings();
 		this.suffixNow = this.GetBegin();
+		this.SetupCacheFrameStrings();
 		this.SetAllSprite();
 	}
 
@@ -34,6 +34,8 @@ public class AFFrameAnimation : MonoBehaviour
 		this.updateTime = updateTime;
 		this.cacheFrameStrings = null;
 		this.SetupCacheFrameStrings();
+		this.suffixNow = this.suffixBegin;
+		this.SetAllSprite();
 	}
 
 	int GetBegin()
