@@ -132,7 +132,7 @@ public class CZLB : MonoBehaviour {
 	}
 	void Item_Click(GameObject obj) {
 		SevenDayItem item = obj.GetComponent<SevenDayItem>();
-		_UIMsgReceive.itemTipPanel.Init(null,item.Pos,string.Empty,true,true);
+		_UIMsgReceive.itemTipPanel.Init(new InterItem { mTypeID = item.TypeID, mPosition = item.Pos },item.Pos,string.Empty,true,true);
 		_UIMsgReceive.itemTipPanel.mTargetTip = SelectedEffect.gameObject;
 		SelectedEffect.gameObject.transform.parent = obj.transform.parent;
 		SelectedEffect.gameObject.transform.localScale = new Vector3(obj.transform.localScale.x,

@@ -25,7 +25,7 @@ public class Global
     public static NetLoadData netload = new NetLoadData();
 
     //资源路径
-    public static string APP_Path;
+    public static string APP_Path = Application.persistentDataPath;   //可写的数据目录
     public static string AF_PATH;
     public static string ASSERT_PATH;
     public static string INTER_ASSET_PATH;

@@ -21,16 +21,24 @@ public class RechargeItem : MonoBehaviour
     IEnumerator LoadIcon()
     {
         //没有物品定义时向服务器请求，每0.5秒检查一次
-        if (!Global.mInterClient.mItemDesp2.ContainsKey(TypeID))
+        if (Def() == null)
         {
             Global.mInterClient.GetItemDesp(TypeID, string.Empty);
         }
-        while (!Global.mInterClient.mItemDesp2.ContainsKey(TypeID))
+        while (Def() == null)
         {
             yield return new WaitForSeconds(0.5f);
         }
-        string icon = ToolsID2String.tran(Global.mInterClient.mItemDesp2[TypeID].mIconID);
+        string icon = ToolsID2String.tran(Def().mIconID);
         Global.netload.LoadData("data/i/" + icon + ".png", LoadDone, null, false);
+    }
+
+    //物品定义由收包线程写入，读时加锁；还没有时为 null
+    InterMsg.InterItemDef Def()
+    {
+        InterMsg.InterItemDef def;
+        lock (Global.mInterClient.mItemDesp2) Global.mInterClient.mItemDesp2.TryGetValue(TypeID, out def);
+        return def;
     }
 
     void LoadDone(object retValue, object param)

@@ -1,4 +1,7 @@
+using InterMsg;
+using Stubs;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -15,6 +18,12 @@ namespace Game.Tests
             receive.littleMap = Child(ui, "LittleMap").AddComponent<LittleMap>();
             receive._ChatMessage = Child(ui, "Chat").AddComponent<ChatMessage>();
             receive._GamePanelController = Child(ui, "GamePanel").AddComponent<GamePanelController>();
+            receive._xmlDataParse = Child(ui, "XmlData").AddComponent<XmlDataParse>();
+            receive.itemTipPanel = Child(ui, "ItemTip").AddComponent<ItemTipPanel>();
+            receive.FCM = Child(ui, "FCM");
+            receive.mChinaLimitTipsLab = Child(receive.FCM, "Text").AddComponent<UILabel>();
+            receive.FCM.SetActive(false);
+            receive.itemTipPanel.gameObject.SetActive(false);
             return receive;
         }
 
@@ -23,6 +32,42 @@ namespace Game.Tests
             GameObject go = new GameObject(name);
             go.transform.parent = parent.transform;
             return go;
+        }
+    }
+
+    /// <summary>A test whose UI root talks to the game server stand-in: Global.mInterClient connected,
+    /// the web backend standing in for the resource server (InterSource.StaticData.MAINURL).</summary>
+    public abstract class ServerTest : HostTest
+    {
+        protected readonly GameServer server = new GameServer(ByteArray.ReadFrame);
+        protected readonly WebBackend web;
+        protected readonly UIMsgReceive receive;
+
+        protected ServerTest()
+        {
+            web = new WebBackend(dir);
+            WWW.backend = web.Url;
+            InterSource.StaticData.MAINURL = Global.serverRes = config.serverRes;
+            receive = UIScene.Build();
+            Global.mInterClient = new InterClient();
+            Global.mInterClient.TheInit("127.0.0.1", server.Port);
+            Assert.True(UnityHost.RunUntil(() => server.Connections == 1 && Global.mInterClient.mSock.Connected));
+        }
+
+        public override void Dispose()
+        {
+            Global.mInterClient.DestroyTheEnd();
+            server.Dispose();
+            web.Dispose();
+            base.Dispose();
+        }
+
+        /// <summary>Pushes a message to the client: its id, then ints and strings.</summary>
+        protected void Push(params object[] fields)
+        {
+            var ba = new ByteArray();
+            foreach (object f in fields) if (f is string) ba.writeUTF((string)f); else ba.writeInt((int)f);
+            server.Push(ba.ToFrame());
         }
     }
 }
