@@ -20,6 +20,7 @@ namespace InterMsg
         public const int ICON_TALK = 10007;
         public const int VCOIN_SHOP_LIST = 10009;
         public const int FRIEND_CHANGE = 10011;
+        public const int CREATE_CHARACTER = 10013;
 
         // Server to client.
         public const int LOGIN_RESULT = 10002;      // int result
@@ -271,6 +272,14 @@ namespace InterMsg
         {
             ByteArray ba = BuildBA(InterMsgID.LIST_CHARACTER);
             ba.writeInt(area);
+            SendMsg(ba);
+        }
+
+        /// <summary>创建角色: the new list comes as CHARACTER_LIST.</summary>
+        public void CreateCharacter(string name)
+        {
+            ByteArray ba = BuildBA(InterMsgID.CREATE_CHARACTER);
+            writeString(ba, name);
             SendMsg(ba);
         }
 

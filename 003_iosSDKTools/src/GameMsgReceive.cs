@@ -11,13 +11,18 @@ public class GameMsgReceive : MonoBehaviour
 
     public GameObject Buff;     //飘字
 
+    void Awake()
+    {
+        Global.mGameReceive = gameObject;
+    }
+
     public void uiTogame(object obj)
     {
         Msgparam msg = (Msgparam)obj;
         switch (msg.msgType)
         {
             case 0://创建角色，param 为角色名
-                Debug.LogWarning("InterClient 没有创建角色的请求: " + (string)msg.param);
+                Global.mInterClient.CreateCharacter((string)msg.param);
                 break;
         }
     }

@@ -56,6 +56,7 @@ public class LoginController : MonoBehaviour
     private string mIPAddr = string.Empty;		//角色进入帐号数据缓存
     public bool ShowBullentin;					//是否显示游戏公告
     private IpAddr[] mAllIPList;				//自缓存IP列表
+    public List<InterMsg.InterCharacter> mCharacters = new List<InterMsg.InterCharacter>();	//帐号的角色列表
 
     public GameObject guildChannel;     //游戏频道
     private Dictionary<string, string> mBullentinString = new Dictionary<string, string>();
@@ -80,6 +81,8 @@ public class LoginController : MonoBehaviour
     void OnEnable()
     {
         ZalvaNo.MsgDispatch.AddListener(1, checkLogin);       
+        ZalvaNo.MsgDispatch.AddListener(InterMsg.InterClientEvent.NOTIFY_CONNECT, connected);
+        ZalvaNo.MsgDispatch.AddListener(InterMsg.InterClientEvent.NOTIFY_CHARACTER_LIST, characterList);
 	}
 
     /// <summary>
@@ -106,6 +109,27 @@ public class LoginController : MonoBehaviour
     void OnDisable()
     {
         ZalvaNo.MsgDispatch.RemoveListener(1, checkLogin);
+        ZalvaNo.MsgDispatch.RemoveListener(InterMsg.InterClientEvent.NOTIFY_CONNECT, connected);
+        ZalvaNo.MsgDispatch.RemoveListener(InterMsg.InterClientEvent.NOTIFY_CHARACTER_LIST, characterList);
+    }
+
+    /// <summary>
+    /// 连上游戏服务器后验证登录
+    /// </summary>
+    void connected(object param)
+    {
+        Connect();
+    }
+
+    /// <summary>
+    /// 角色列表：有角色打开选择角色界面，没有打开创建角色界面
+    /// </summary>
+    void characterList(object param)
+    {
+        mCharacters = (List<InterMsg.InterCharacter>)param;
+        InterSource.Msgparam msgtotal = new InterSource.Msgparam();
+        msgtotal.msgType = mCharacters.Count > 0 ? (int)Msgtype.eMsgType.OPEN_CHAR_SELECT : (int)Msgtype.eMsgType.OPEN_CHAR_CREATE;
+        Global.mUIReceive.SendMessage("uiToui", msgtotal);
     }
     
     /// <summary>
@@ -114,6 +138,8 @@ public class LoginController : MonoBehaviour
     /// <param name="param"></param>
     void checkLogin(object param)
     {
+        //服务器已应答，结束网络检测
+        mCheckNet = false;
         switch ((int)param)
         {
             //角色登陆验证成功

@@ -117,7 +117,7 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        static byte[] Frame(int id, params object[] fields)
+        internal static byte[] Frame(int id, params object[] fields)
         {
             var ba = new ByteArray();
             ba.writeInt(id);
