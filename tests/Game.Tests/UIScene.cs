@@ -24,6 +24,21 @@ namespace Game.Tests
             receive.mChinaLimitTipsLab = Child(receive.FCM, "Text").AddComponent<UILabel>();
             receive.FCM.SetActive(false);
             receive.itemTipPanel.gameObject.SetActive(false);
+            receive.littleMap.OffLineButton = Child(receive.littleMap.gameObject, "OffLine");
+            receive._xmlDataParse.mLivenessPanel = receive._xmlDataParse.gameObject.AddComponent<UIPanel>();
+            receive._xmlDataParse.mLivenessAddLabel = receive._xmlDataParse.gameObject.AddComponent<UILabel>();
+            receive._dialogController = Child(ui, "Dialog").AddComponent<DialogController>();
+            receive._dialogController.mContentLabel = receive._dialogController.gameObject.AddComponent<UILabel>();
+            receive._dialogControllerSpecial = Child(ui, "DialogSpecial").AddComponent<DialogControllerSpecial>();
+            receive._dialogControllerSpecial.mContentLabel = receive._dialogControllerSpecial.gameObject.AddComponent<UILabel>();
+            receive._dialogController.gameObject.SetActive(false);
+            receive._dialogControllerSpecial.gameObject.SetActive(false);
+            // The UI camera (orthographic size 1, as NGUI's root makes it); the grey effect is off until death.
+            receive._Camera = Child(ui, "Camera").AddComponent<Camera>();
+            receive._Camera.orthographicSize = 1f;
+            receive._UICamera = receive._Camera.gameObject.AddComponent<UICamera>();
+            receive._GameCameraEffect = receive._Camera.gameObject.AddComponent<GameCameraEffect>();
+            receive._GameCameraEffect.enabled = false;
             return receive;
         }
 
