@@ -373,12 +373,10 @@ namespace Game.Tests
         [Fact]
         public void DateTimeHelperShowsBeijingTime()
         {
-            Type h = typeof(Global).Assembly.GetType("DateTimeHelperClass");
-            Func<long, object> hms = mm => h.GetMethod("mmToTimeHHMMSS").Invoke(null, new object[] { mm });
+            Func<long, string> hms = DateTimeHelperClass.mmToTimeHHMMSS;
             Assert.Equal("08:00:00 23:01:05 0:00:00", hms(0) + " " + hms(((39 * 60 + 1) * 60 + 5) * 1000L) + " " + hms(-1));
-            long now = (long)h.GetProperty("getCurrTimeMM").GetValue(null);
-            Assert.InRange(now - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), -1000, 1000);
-            DateTime ymd = DateTime.ParseExact((string)h.GetMethod("GetCurrentYMD").Invoke(null, null), "yyyy-MM-dd HH:mm:ss", null);
+            Assert.InRange(DateTimeHelperClass.getCurrTimeMM - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), -1000, 1000);
+            DateTime ymd = DateTime.ParseExact(DateTimeHelperClass.GetCurrentYMD(), "yyyy-MM-dd HH:mm:ss", null);
             Assert.InRange((DateTime.Now - ymd).TotalSeconds, 0, 2);
         }
 
