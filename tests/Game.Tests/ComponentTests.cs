@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Xml;
 using InterMsg;
@@ -80,36 +79,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LoadingSpinsAndSpritesTakeTheAtlases()
+        public void LoadingSpinsAndSpritesTakeTheItemAtlas()
         {
             UIAtlas items = Add<UIAtlas>("items");
             Global.ItemAtlas = items;
-            GameObject afmenu = UnityHost.Prefab("AfMenu.prefab");
-            UIAtlas menuAtlas = afmenu.AddComponent<UIAtlas>();
-            AssetBundle.Register("afmenu", afmenu);
-            var bundles = (Dictionary<string, object>)typeof(GetHotUpdateAssets).GetField("dic_getAllAssets_assetBundle", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            bundles["afmenu"] = AssetBundle.LoadFromMemory(System.Text.Encoding.UTF8.GetBytes("afmenu"));
 
             AFLoading loading = Add<AFLoading>("loading");
             loading.depth = 7;
             UISprite icon = Add<UISprite>("icon");
             icon.gameObject.AddComponent<AFItemAtlas>();
-            PublicAtlaSet onStart = Add<PublicAtlaSet>("menu");
-            onStart.sprites.Add(Add<UISprite>("m"));
-            onStart.sprites.Add(null);
-            PublicAtlaSet early = Add<PublicAtlaSet>("early");
-            early.sprites.Add(Add<UISprite>("e"));
-            early.init();
-            Assert.Same(menuAtlas, early.sprites[0].atlas);
-            early.sprites[0].atlas = items;
             UnityHost.Run(2);
 
             UISprite spin = loading.GetComponent<UISprite>();
             Assert.Equal(new object[] { 7, 96, 96, "yuanl", items }, new object[] { spin.depth, spin.width, spin.height, spin.spriteName, spin.atlas });
             Assert.Equal(344f, loading.transform.localEulerAngles.z, 2);
             Assert.Same(items, icon.atlas);
-            Assert.Same(menuAtlas, onStart.sprites[0].atlas);
-            Assert.Same(items, early.sprites[0].atlas);
         }
 
         class Pick : MonoBehaviour

@@ -24,17 +24,17 @@ namespace Game.Tests
             WWW.backend = web.Url;
             SceneManager.builders[0] = Scene0;
             SceneManager.builders[1] = () => scene1 = true;
-            AssetBundle.Register("uiatlas", UnityHost.Prefab("atlas"));
+            AssetBundle.Register("afmenu", UnityHost.Prefab("AfMenu.prefab"));
             // The app as shipped: version 1.0.0, its lists and files in StreamingAssets.zip.
             Directory.CreateDirectory(Application.streamingAssetsPath);
             using (ZipOutputStream zip = new ZipOutputStream(File.Create(Path.Combine(Application.streamingAssetsPath, "StreamingAssets.zip"))))
             {
-                string[] entries = { "version.txt", "1.0.0", "Assetstypefile.txt", ".txt\n", "specialAB.txt", "uiatlas\n",
+                string[] entries = { "version.txt", "1.0.0", "Assetstypefile.txt", ".txt\n", "specialAB.txt", "afmenu\n",
                     "android/", "", "android/Login/", "", "android/MD5File/", "", "android/ui/", "",
                     "android/Login/a.txt", "old a", "android/Login/c.txt", "same c",
                     "android/MD5File/txtMD5.md5", "android/Login/a.txt|11\nandroid/Login/c.txt|33\n",
                     // a bundle's bytes are its name, each byte raised as the build encrypts it
-                    "android/ui/uiatlas.assetbundle", new string("uiatlas".Select(c => (char)(c + 1)).ToArray()) };
+                    "android/ui/afmenu.assetbundle", new string("afmenu".Select(c => (char)(c + 1)).ToArray()) };
                 for (int i = 0; i < entries.Length; i += 2)
                 {
                     zip.PutNextEntry(new ZipEntry(entries[i]));
@@ -110,7 +110,19 @@ namespace Game.Tests
             Assert.Equal(Listed, Data("android/MD5File/txtMD5.md5"));
             Assert.Equal("1.0.1", Data("version.txt"));
             Assert.Equal("new b", GetHotUpdateAssets.GetString("Login/b"));
-            Assert.NotNull(GetHotUpdateAssets.GetAssetBundle("uiatlas", "atlas"));
+            // The menu atlas comes from the loaded bundle, at Start or at an init before it.
+            UIAtlas menu = GetHotUpdateAssets.GetAssetBundle("afmenu", "AfMenu.prefab").AddComponent<UIAtlas>();
+            PublicAtlaSet onStart = new GameObject("menu").AddComponent<PublicAtlaSet>();
+            onStart.sprites.Add(new GameObject("m").AddComponent<UISprite>());
+            onStart.sprites.Add(null);
+            PublicAtlaSet early = new GameObject("early").AddComponent<PublicAtlaSet>();
+            early.sprites.Add(new GameObject("e").AddComponent<UISprite>());
+            early.init();
+            Assert.Same(menu, early.sprites[0].atlas);
+            early.sprites[0].atlas = null;
+            UnityHost.Step();
+            Assert.Same(menu, onStart.sprites[0].atlas);
+            Assert.Null(early.sprites[0].atlas);
             Assert.Equal(1f, run.loadingSlider.value);
         }
 
