@@ -13,29 +13,13 @@ namespace Game.Tests
     /// answered by the game server stand-in through InterClient and MsgDispatch.</summary>
     public class ActivityTests : ServerTest
     {
-        static byte[] Png(int width, int height)
-        {
-            byte[] png = new byte[24];
-            "\x89PNG".Select(c => (byte)c).ToArray().CopyTo(png, 0);
-            png[19] = (byte)width;
-            png[23] = (byte)height;
-            return png;
-        }
-
         // The requests the server got with this id, each as its fields ('i' int, 's' string) joined by ','.
         List<string> Got(int id, string shape)
         {
-            lock (server.Received)
-                return server.Received.Select(b => new ByteArray(b)).Where(ba => ba.readInt() == id)
-                    .Select(ba => string.Join(",", shape.Select(c => c == 's' ? ba.readUTF() : ba.readInt().ToString()))).ToList();
+            return Sent(id).Select(ba => string.Join(",", shape.Select(c => c == 's' ? ba.readUTF() : ba.readInt().ToString()))).ToList();
         }
 
         bool Talked(string talk) { return Got(InterMsgID.ICON_TALK, "sss").Contains(talk); }
-
-        static T Add<T>(GameObject parent, string name) where T : Component
-        {
-            return Child(parent, name).AddComponent<T>();
-        }
 
         // A clickable object whose click calls method on its own scripts (NGUI's UIButtonMessage).
         static GameObject Clickable(GameObject go, string method)

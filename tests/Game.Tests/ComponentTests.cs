@@ -36,15 +36,6 @@ namespace Game.Tests
             return seen.Trim();
         }
 
-        // A PNG header: all Texture2D.LoadImage reads.
-        static byte[] Png(int w, int h)
-        {
-            byte[] b = new byte[24];
-            b[1] = (byte)'P'; b[2] = (byte)'N'; b[3] = (byte)'G';
-            b[18] = (byte)(w >> 8); b[19] = (byte)w; b[22] = (byte)(h >> 8); b[23] = (byte)h;
-            return b;
-        }
-
         [Fact]
         public void FrameAnimationCyclesWaitsAfterALoopAndChangesAnimation()
         {

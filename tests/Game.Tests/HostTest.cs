@@ -40,6 +40,15 @@ namespace Game.Tests
             return path;
         }
 
+        /// <summary>A PNG header of that size: all Texture2D.LoadImage reads.</summary>
+        protected static byte[] Png(int width, int height)
+        {
+            byte[] b = new byte[24];
+            b[0] = 0x89; b[1] = (byte)'P'; b[2] = (byte)'N'; b[3] = (byte)'G';
+            b[18] = (byte)(width >> 8); b[19] = (byte)width; b[22] = (byte)(height >> 8); b[23] = (byte)height;
+            return b;
+        }
+
         /// <summary>Writes a file into the hot-update folder (RunScript's data path).</summary>
         protected string Hot(string relative, string text)
         {

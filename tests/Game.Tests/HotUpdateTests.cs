@@ -50,11 +50,11 @@ namespace Game.Tests
             GameObject root = new GameObject("update");
             root.SetActive(false);
             run = root.AddComponent<RunScript>();
-            run.updateBg = UIScene.Child(root, "bg").AddComponent<UITexture>();
-            run.text_updating = UIScene.Child(root, "text").AddComponent<UILabel>();
-            run.loadingSlider = UIScene.Child(root, "slider").AddComponent<UISlider>();
-            run.updatingtips = tips = UIScene.Child(root, "tips").AddComponent<UpdatingTips>();
-            tips.textInfo = UIScene.Child(tips.gameObject, "info").AddComponent<UILabel>();
+            run.updateBg = UIScene.Add<UITexture>(root, "bg");
+            run.text_updating = UIScene.Add<UILabel>(root, "text");
+            run.loadingSlider = UIScene.Add<UISlider>(root, "slider");
+            run.updatingtips = tips = UIScene.Add<UpdatingTips>(root, "tips");
+            tips.textInfo = UIScene.Add<UILabel>(tips.gameObject, "info");
             tips.yesb = Button("clickyesb");
             tips.nob = Button("clicknob");
             root.AddComponent<BigVersionDowload>().bgPanel = UIScene.Child(root, "bgPanel");

@@ -117,17 +117,6 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        internal static byte[] Frame(int id, params object[] fields)
-        {
-            var ba = new ByteArray();
-            ba.writeInt(id);
-            foreach (object f in fields)
-            {
-                if (f is string) ba.writeUTF((string)f); else ba.writeInt((int)f);
-            }
-            return ba.ToFrame();
-        }
-
         // Reads a received body by its shape: 'i' an int, 's' a string.
         List<object[]> Received(params string[] shapes)
         {
@@ -161,13 +150,13 @@ namespace Game.Tests
         [Fact]
         public void ServerMessagesReachTheirListenersParsed()
         {
-            server.Push(Frame(InterMsgID.ITEM_STRONG_INFO, "1,2;3,4"));
-            server.Push(Frame(InterMsgID.GEM_FUSION_INFO, "5,6"));
-            server.Push(Frame(InterMsgID.SHOW_GIFT_LIST, 2, "剑,盾", 1));
-            server.Push(Frame(InterMsgID.UI_REPLY, 72, 100, "hello"));
-            server.Push(Frame(InterMsgID.LOGIN_RESULT, 100));
-            server.Push(Frame(InterMsgID.CHARACTER_LIST, 1, 3, "战士", 12, 200));
-            server.Push(Frame(InterMsgID.ITEM_DESP, 20001, "铁盔", 9, 2, 100005, 40, 2, 5, 0, 0, 0, 0, 0, 0, 0, 0, 10, 0, "头盔"));
+            server.Push(Frames.Of(InterMsgID.ITEM_STRONG_INFO, "1,2;3,4"));
+            server.Push(Frames.Of(InterMsgID.GEM_FUSION_INFO, "5,6"));
+            server.Push(Frames.Of(InterMsgID.SHOW_GIFT_LIST, 2, "剑,盾", 1));
+            server.Push(Frames.Of(InterMsgID.UI_REPLY, 72, 100, "hello"));
+            server.Push(Frames.Of(InterMsgID.LOGIN_RESULT, 100));
+            server.Push(Frames.Of(InterMsgID.CHARACTER_LIST, 1, 3, "战士", 12, 200));
+            server.Push(Frames.Of(InterMsgID.ITEM_DESP, 20001, "铁盔", 9, 2, 100005, 40, 2, 5, 0, 0, 0, 0, 0, 0, 0, 0, 10, 0, "头盔"));
             Assert.True(UnityHost.RunUntil(() => heard.Count == 7 && client.mItemDesp2.ContainsKey(20001)));
 
             var strong = (List<object>)((Dictionary<object, object>)heard[InterClientEvent.NOTIFY_ITEM_STRONG_INFO])["info"];

@@ -30,15 +30,15 @@ namespace Game.Tests
             iosSDKTools.SDKBackLoginInfo.MLogName = null;
             quicksdk.QuickSDK.user = new quicksdk.UserInfo { uid = "u1", token = "t1" };
             receive.m_Recieve = new GameObject("AF_Recieve").AddComponent<Recieve>();
-            receive._gameMsgReceive = Child(receive.gameObject, "Game").AddComponent<GameMsgReceive>();
+            receive._gameMsgReceive = Add<GameMsgReceive>(receive.gameObject, "Game");
             receive._gameMsgReceive.Buff = Child(receive._gameMsgReceive.gameObject, "Buff");
-            receive.mMainPanel = Child(receive.gameObject, "Main").AddComponent<UIPanel>();
+            receive.mMainPanel = Add<UIPanel>(receive.gameObject, "Main");
             receive.LeftPanel = Child(receive.mMainPanel.gameObject, "Left");
             receive.TopAnchor = Child(receive.gameObject, "Top").transform;
             GameObject go = Child(receive.gameObject, "Login");
             go.SetActive(false);
             receive._LoginController = login = Wire(go.AddComponent<LoginController>());
-            Child(login.tipsObj, "Label").AddComponent<UILabel>();
+            Add<UILabel>(login.tipsObj, "Label");
             login.mAuthenTips.SetActive(false);
             login.mServerFullTips.SetActive(false);
             go.SetActive(true);
@@ -207,8 +207,8 @@ namespace Game.Tests
         {
             DisplayMap.mLoginName = "u1";
             login.mServerID = "7";
-            guildChannelPanel channel = Child(receive.gameObject, "Channel").AddComponent<guildChannelPanel>();
-            channel.mChannel = Child(channel.gameObject, "Label").AddComponent<UILabel>();
+            guildChannelPanel channel = Add<guildChannelPanel>(receive.gameObject, "Channel");
+            channel.mChannel = Add<UILabel>(channel.gameObject, "Label");
             channel.mChannel.text = "qq";
             channel.OnClickSure();
             Assert.False(channel.gameObject.activeSelf);
@@ -276,7 +276,7 @@ namespace Game.Tests
         {
             GameObject prefab = Bundle("loginpanel", typeof(NewLogin));
             NewLogin nl = prefab.GetComponent<NewLogin>();
-            nl.mStartFunction = Child(prefab, "Start").AddComponent<UIButtonMessage>();
+            nl.mStartFunction = Add<UIButtonMessage>(prefab, "Start");
             nl.mStartFunction.target = prefab;
             nl.StartCollider = nl.mStartFunction.gameObject.AddComponent<BoxCollider>();
             Wire(nl).LeftTopAnchor.localPosition = new Vector3(-640, 360, 0);
@@ -296,19 +296,13 @@ namespace Game.Tests
         // The body of the last message with this id that the server got, after its id.
         ByteArray Got(int id)
         {
-            Func<byte[], bool> match = b => new ByteArray(b).readInt() == id;
-            Assert.True(UnityHost.RunUntil(() => { lock (server.Received) return server.Received.Any(match); }));
-            lock (server.Received)
-            {
-                ByteArray ba = new ByteArray(server.Received.Last(match));
-                ba.readInt();
-                return ba;
-            }
+            Assert.True(UnityHost.RunUntil(() => Frames.Sent(server, id).Count > 0));
+            return Frames.Sent(server, id).Last();
         }
 
         void Push(int id, params object[] fields)
         {
-            server.Push(InterClientTests.Frame(id, fields));
+            server.Push(Frames.Of(id, fields));
         }
     }
 }

@@ -7,6 +7,7 @@ using InterMsg;
 using quicksdk;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.UIScene;
 
 namespace Game.Tests
 {
@@ -20,30 +21,16 @@ namespace Game.Tests
             Global.mInterClient.mMainCharacter.mName = "张三";
         }
 
-        // How many received messages begin with these fields (id first).
-        int Got(params object[] fields)
+        // How many received messages with this id begin with these fields.
+        int Got(int id, params object[] fields)
         {
-            lock (server.Received)
-                return server.Received.Count(body =>
-                {
-                    var ba = new ByteArray(body);
-                    return fields.All(f => f.Equals(f is string ? (object)ba.readUTF() : ba.readInt()));
-                });
+            return Sent(id).Count(ba => fields.All(f => f.Equals(f is string ? (object)ba.readUTF() : ba.readInt())));
         }
 
         // A blank PNG of that size, served by the web backend.
         void Image(string path, int width, int height)
         {
-            byte[] png = new byte[24];
-            new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }.CopyTo(png, 0);
-            png[19] = (byte)width;
-            png[23] = (byte)height;
-            File.WriteAllBytes(Write(path, ""), png);
-        }
-
-        static T Add<T>(GameObject parent, string name) where T : Component
-        {
-            return UIScene.Child(parent, name).AddComponent<T>();
+            File.WriteAllBytes(Write(path, ""), Png(width, height));
         }
 
         static void OnClick(Component c, string method, GameObject target)
@@ -172,7 +159,7 @@ namespace Game.Tests
             Assert.True(UnityHost.RunUntil(() => Got(InterMsgID.GET_ITEM_DESP, 20002) == 1));
             UnityHost.Run(60);
             Assert.Equal((1, 0), (Got(InterMsgID.GET_ITEM_DESP, 20002), items[1].TypeID));
-            Push(new object[] { InterMsgID.ITEM_DESP, 20002, "金砖", 10 }.Concat(Enumerable.Repeat((object)0, 15)).Concat(new[] { "" }).ToArray());
+            Push(InterMsgID.ITEM_DESP, new object[] { 20002, "金砖", 10 }.Concat(Enumerable.Repeat((object)0, 15)).Concat(new[] { "" }).ToArray());
             Assert.True(UnityHost.RunUntil(() => items[1].ItemTex.mainTexture != null));
             Assert.Equal((20002, 48), (items[1].TypeID, items[1].ItemTex.mainTexture.width));
 

@@ -32,12 +32,6 @@ namespace Game.Tests
         static void Until(Func<bool> done) { Assert.True(UnityHost.RunUntil(done)); }
         void Bundles(params string[] names) { foreach (string b in names) Bundle(b); }
 
-        // The bodies the server got with this id, read past the id.
-        List<ByteArray> Sent(int id)
-        {
-            lock (server.Received) return server.Received.Select(b => new ByteArray(b)).Where(ba => ba.readInt() == id).ToList();
-        }
-
         // A panel's bundle; its UILabel fields are labels on its own object.
         T Panel<T>(string bundle) where T : Component
         {
@@ -62,7 +56,7 @@ namespace Game.Tests
             Hot("menu_others.json", "[{\"Name\":\"商店\",\"Path\":\"-\",\"SubMenus\":[{\"Name\":\"充值\",\"Path\":\"chongzhipanel\"}]},"
                 + "{\"Name\":\"锻造\",\"Path\":\"forgepanel\"},{\"Name\":\"抽奖\",\"Path\":\"drawpanel\"}]");
             Panel<NotedWindow>("chongzhipanel");
-            UIScene.Child(Panel<NotedWindow>("forgepanel").gameObject, "宝石合成").AddComponent<NotedWindow>();
+            UIScene.Add<NotedWindow>(Panel<NotedWindow>("forgepanel").gameObject, "宝石合成");
             Panel<NotedWindow>("drawpanel");
 
             // A window, found among the sub-menus, opens in place of the main panels.

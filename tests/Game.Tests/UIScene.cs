@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using InterMsg;
 using Stubs;
 using UnityEngine;
@@ -13,33 +15,38 @@ namespace Game.Tests
             GameObject ui = new GameObject("UIMsgReceive");
             UIMsgReceive receive = ui.AddComponent<UIMsgReceive>();
             receive.Windows = Child(ui, "Windows");
-            receive.fullShiledMgr = Child(ui, "FullShield").AddComponent<FullShiledMgr>();
+            receive.fullShiledMgr = Add<FullShiledMgr>(ui, "FullShield");
             receive.JiaZai = Child(ui, "JiaZai");
-            receive.littleMap = Child(ui, "LittleMap").AddComponent<LittleMap>();
-            receive._ChatMessage = Child(ui, "Chat").AddComponent<ChatMessage>();
-            receive._GamePanelController = Child(ui, "GamePanel").AddComponent<GamePanelController>();
-            receive._xmlDataParse = Child(ui, "XmlData").AddComponent<XmlDataParse>();
-            receive.itemTipPanel = Child(ui, "ItemTip").AddComponent<ItemTipPanel>();
+            receive.littleMap = Add<LittleMap>(ui, "LittleMap");
+            receive._ChatMessage = Add<ChatMessage>(ui, "Chat");
+            receive._GamePanelController = Add<GamePanelController>(ui, "GamePanel");
+            receive._xmlDataParse = Add<XmlDataParse>(ui, "XmlData");
+            receive.itemTipPanel = Add<ItemTipPanel>(ui, "ItemTip");
             receive.FCM = Child(ui, "FCM");
-            receive.mChinaLimitTipsLab = Child(receive.FCM, "Text").AddComponent<UILabel>();
+            receive.mChinaLimitTipsLab = Add<UILabel>(receive.FCM, "Text");
             receive.FCM.SetActive(false);
             receive.itemTipPanel.gameObject.SetActive(false);
             receive.littleMap.OffLineButton = Child(receive.littleMap.gameObject, "OffLine");
             receive._xmlDataParse.mLivenessPanel = receive._xmlDataParse.gameObject.AddComponent<UIPanel>();
             receive._xmlDataParse.mLivenessAddLabel = receive._xmlDataParse.gameObject.AddComponent<UILabel>();
-            receive._dialogController = Child(ui, "Dialog").AddComponent<DialogController>();
+            receive._dialogController = Add<DialogController>(ui, "Dialog");
             receive._dialogController.mContentLabel = receive._dialogController.gameObject.AddComponent<UILabel>();
-            receive._dialogControllerSpecial = Child(ui, "DialogSpecial").AddComponent<DialogControllerSpecial>();
+            receive._dialogControllerSpecial = Add<DialogControllerSpecial>(ui, "DialogSpecial");
             receive._dialogControllerSpecial.mContentLabel = receive._dialogControllerSpecial.gameObject.AddComponent<UILabel>();
             receive._dialogController.gameObject.SetActive(false);
             receive._dialogControllerSpecial.gameObject.SetActive(false);
             // The UI camera (orthographic size 1, as NGUI's root makes it); the grey effect is off until death.
-            receive._Camera = Child(ui, "Camera").AddComponent<Camera>();
+            receive._Camera = Add<Camera>(ui, "Camera");
             receive._Camera.orthographicSize = 1f;
             receive._UICamera = receive._Camera.gameObject.AddComponent<UICamera>();
             receive._GameCameraEffect = receive._Camera.gameObject.AddComponent<GameCameraEffect>();
             receive._GameCameraEffect.enabled = false;
             return receive;
+        }
+
+        public static T Add<T>(GameObject parent, string name) where T : Component
+        {
+            return Child(parent, name).AddComponent<T>();
         }
 
         public static GameObject Child(GameObject parent, string name)
@@ -78,11 +85,33 @@ namespace Game.Tests
         }
 
         /// <summary>Pushes a message to the client: its id, then ints and strings.</summary>
-        protected void Push(params object[] fields)
+        protected void Push(int id, params object[] fields)
+        {
+            server.Push(Frames.Of(id, fields));
+        }
+
+        protected List<ByteArray> Sent(int id)
+        {
+            return Frames.Sent(server, id);
+        }
+    }
+
+    /// <summary>The game server stand-in's frames as the tests write and read them.</summary>
+    public static class Frames
+    {
+        /// <summary>A frame: the message id, then ints and strings.</summary>
+        public static byte[] Of(int id, params object[] fields)
         {
             var ba = new ByteArray();
+            ba.writeInt(id);
             foreach (object f in fields) if (f is string) ba.writeUTF((string)f); else ba.writeInt((int)f);
-            server.Push(ba.ToFrame());
+            return ba.ToFrame();
+        }
+
+        /// <summary>The bodies the server got with this id, read past the id.</summary>
+        public static List<ByteArray> Sent(GameServer server, int id)
+        {
+            lock (server.Received) return server.Received.Select(b => new ByteArray(b)).Where(ba => ba.readInt() == id).ToList();
         }
     }
 }
