@@ -38,11 +38,11 @@ public class EventHandle
     }
 
     /// <summary>
-    /// 把订单交给SDK支付；到帐由服务器回调处理，客户端只记录结果
+    /// 下一帧把订单交给SDK支付(OwnSdk.Pay)
     /// </summary>
     public IEnumerator Pay(quicksdk.OrderInfo order)
     {
         yield return null;
-        Debug.Log(quicksdk.QuickSDK.getInstance().pay(order) ? "支付成功" : "支付未完成");
+        OwnSdk.Instance.Pay(order);
     }
 }

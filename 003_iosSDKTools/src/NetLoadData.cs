@@ -6,20 +6,27 @@ using ZalvaNo;
 /// </summary>
 public class NetLoadData
 {
-    public void LoadData(string url, LoadCallback callback, object param, bool needDecode)
+    /// <summary>
+    /// 初始化过的 Loader：Loader 只能初始化一次，第一次用时以热更数据目录初始化
+    /// </summary>
+    public static Loader GetLoader()
     {
         Loader loader = Loader.Instance;
-        //Loader 只能初始化一次：第一次加载时用热更数据目录
         if (loader.SavePath == null)
         {
             loader.Init(RunScript.LOCAL_VERSION_FILE_PATH_IO);
         }
+        return loader;
+    }
+
+    public void LoadData(string url, LoadCallback callback, object param, bool needDecode)
+    {
         LoadInfo info = new LoadInfo();
         info.Url = InterSource.StaticData.MAINURL + url;
         info.Callback = callback;
         info.Param = param;
         info.Type = WWWEnum.BYTES;
         info.NeedDecode = needDecode;
-        loader.Load(info);
+        GetLoader().Load(info);
     }
 }

@@ -72,7 +72,15 @@ public class OwnSdk
     {
         quicksdk.OrderInfo info = new quicksdk.OrderInfo();
         info.extrasParams = order;
-        Debug.Log(quicksdk.QuickSDK.getInstance().pay(info) ? "支付成功" : "支付未完成");
+        Pay(info);
+    }
+
+    /// <summary>
+    /// 订单交给SDK支付；到帐由服务器回调处理，客户端只记录结果
+    /// </summary>
+    public void Pay(quicksdk.OrderInfo order)
+    {
+        Debug.Log(quicksdk.QuickSDK.getInstance().pay(order) ? "支付成功" : "支付未完成");
     }
 }
 

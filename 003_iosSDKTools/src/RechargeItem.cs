@@ -21,15 +21,17 @@ public class RechargeItem : MonoBehaviour
     IEnumerator LoadIcon()
     {
         //没有物品定义时向服务器请求，每0.5秒检查一次
-        if (Def() == null)
+        InterMsg.InterItemDef def = Def();
+        if (def == null)
         {
             Global.mInterClient.GetItemDesp(TypeID, string.Empty);
         }
-        while (Def() == null)
+        while (def == null)
         {
             yield return new WaitForSeconds(0.5f);
+            def = Def();
         }
-        string icon = ToolsID2String.tran(Def().mIconID);
+        string icon = ToolsID2String.tran(def.mIconID);
         Global.netload.LoadData("data/i/" + icon + ".png", LoadDone, null, false);
     }
 

@@ -247,11 +247,6 @@ public partial class UIMsgReceive : MonoBehaviour
     /// </summary>
     public void loadAssetBundle(string name, Action<object, object> callback, object param = null)
     {
-        Loader loader = Loader.Instance;
-        if (loader.SavePath == null)
-        {
-            loader.Init(RunScript.LOCAL_VERSION_FILE_PATH_IO);
-        }
         LoadInfo info = new LoadInfo();
         info.Url = RunScript.LOCAL_VERSION_FILE_PATH_WWW + RunScript.platdform + name + ".assetbundle";
         info.Type = WWWEnum.MAIN_ASSET;
@@ -266,7 +261,7 @@ public partial class UIMsgReceive : MonoBehaviour
             }
             callback(retVal, p);
         };
-        loader.Load(info);
+        NetLoadData.GetLoader().Load(info);
     }
 
     //加载到的界面放到 Windows 下；参数交给界面的 Init
