@@ -11,8 +11,8 @@ namespace InterMsg
     {
         /// <summary>The login result, an int: 100 ok, 101 to 105 failed, 106 server full.</summary>
         public const int NOTIFY_LOGIN = 1;
-        /// <summary>A UI reply: Dictionary&lt;object, object&gt; with "windowid", "talkid" (ints) and "msg".</summary>
-        public const int NOTIFY_UI_REPLY = 3328;
+        /// <summary>A UI reply: Dictionary&lt;object, object&gt; with "windowid", "talkid" (ints) and "msg"; the id it came under.</summary>
+        public const int NOTIFY_UI_REPLY = InterMsgID.UI_REPLY;
         /// <summary>The connection to the game server is up (parameter null).</summary>
         public const int NOTIFY_CONNECT = 20001;
         /// <summary>The connection failed or broke: the name of the step that saw it.</summary>
