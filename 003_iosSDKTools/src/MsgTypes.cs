@@ -122,13 +122,13 @@ public enum UIMsgTypeNum
 }
 
 /// <summary>
-/// 全屏窗口消息的方向：0 打开(先收起当前界面)，其余关闭
+/// 全屏窗口消息的方向：SHOW_OUT_START 先收起当前界面再打开，0 只打开(不收起)，SHOW_OUT_CLOSE 关闭
 /// </summary>
 public class base_enum
 {
     public enum _eUIDirectionType
     {
-        SHOW_OUT_START = 0,
+        SHOW_OUT_START = 2,
         SHOW_OUT_CLOSE = 1,
     }
 }

@@ -13,7 +13,7 @@ public partial class UIMsgReceive : MonoBehaviour
     public static UIMsgReceive instance;
 
     /// <summary>
-    /// 服务器回复转成的界面消息：全屏窗口是类型 1，方向 0 打开、1 关闭、eFsUpdate 更新
+    /// 服务器回复转成的界面消息：全屏窗口是类型 1，方向 0 和 SHOW_OUT_START 打开、eFsUpdate 更新、其余关闭
     /// </summary>
     public static class MsgTypeID
     {
@@ -168,7 +168,7 @@ public partial class UIMsgReceive : MonoBehaviour
     }
 
     /// <summary>
-    /// 类型 1 的消息：方向 eFsUpdate 是对打开的窗口的更新，其余是窗口的打开和关闭
+    /// 类型 1 的消息：方向 eFsUpdate 是对打开的窗口的更新，0 和 SHOW_OUT_START 打开窗口，其余关闭
     /// </summary>
     class UIDeal_FULLSHIELD : IMsgDeal
     {
@@ -180,6 +180,11 @@ public partial class UIMsgReceive : MonoBehaviour
             if (msg.msgDirection == MsgTypeID.eFsUpdate)
             {
                 update.Deal(msg);
+            }
+            else if (msg.msgDirection == MsgTypeID.eFsWindowAndUpdate)
+            {
+                //当前界面已在 uiToui 里收起，以方向 0 打开
+                window.Deal(new InterSource.Msgparam(msg.msgType, 0, msg.param));
             }
             else
             {

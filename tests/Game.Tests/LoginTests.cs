@@ -165,6 +165,10 @@ namespace Game.Tests
             Assert.Equal("关于\n游戏|1|2|问答", string.Join("|", shown["AboutGameString"], shown["AboutGameggID"], shown["AboutGameVersion"], shown["FAQString"]));
             Assert.Equal(5, login.mBullentinDataList.Single().ggID);
             Assert.Equal("getNoticeList", web.Requests.Single().Form["func"]);
+            // Closing the bulletin closes its window (type 1, SHOW_OUT_CLOSE).
+            login.CloseBullentin();
+            UnityHost.Step();
+            Assert.False(receive.fullShiledMgr.isOpen("公告"));
         }
 
         [Fact]

@@ -19,6 +19,7 @@ namespace Game.Tests
         void SetBGTex(object p) { calls.Add("SetBGTex " + p); }
         void HeChengResult(object p) { calls.Add("HeChengResult " + p); }
         void Clear() { calls.Add("Clear"); }
+        void SetData(object p) { calls.Add("SetData"); }
     }
 
     /// <summary>UIMsgReceive routing messages and server replies to its panels; FullShiledMgr's windows.</summary>
@@ -54,15 +55,31 @@ namespace Game.Tests
         public void FullScreenWindowsOpenByMenuNameTakeUpdatesAndClose()
         {
             Hot("menu_others.json", "[{\"Name\":\"商店\",\"Path\":\"-\",\"SubMenus\":[{\"Name\":\"充值\",\"Path\":\"chongzhipanel\"}]},"
-                + "{\"Name\":\"锻造\",\"Path\":\"forgepanel\"},{\"Name\":\"抽奖\",\"Path\":\"drawpanel\"}]");
+                + "{\"Name\":\"锻造\",\"Path\":\"forgepanel\"},{\"Name\":\"抽奖\",\"Path\":\"drawpanel\"},"
+                + "{\"Name\":\"组队\",\"Path\":\"drawpanel\"},{\"Name\":\"翅膀\",\"Path\":\"drawpanel\"}]");
             Panel<NotedWindow>("chongzhipanel");
             UIScene.Add<NotedWindow>(Panel<NotedWindow>("forgepanel").gameObject, "宝石合成");
             Panel<NotedWindow>("drawpanel");
+            Panel<NewToast>("toastpanel");
 
-            // A window, found among the sub-menus, opens in place of the main panels.
+            // Direction 0 opens a window over the main panels; a reply updating it leaves them, and then an open toast.
+            Ui(TEAM_FAST);
+            Until(() => mgr.isOpen("组队"));
+            r.uiToui(new InterSource.Msgparam(1, 0, new FullShieldWindowMsg("翅膀", null, null)));
+            Until(() => mgr.isOpen("翅膀"));
+            Reply(W.WingWindow, 0, "");
+            Until(() => Calls().Count == 1);
+            Assert.True(r.littleMap.gameObject.activeSelf && r._ChatMessage.gameObject.activeSelf);
+            Reply(W.ToastTalkWindow, 0, "你好");
+            Until(() => r.toastPanel);
+            Reply(W.WingWindow, 0, "");
+            Until(() => Calls().Count == 2);
+            Assert.True(r.toastPanel);
+
+            // A window, found among the sub-menus, opens in place of the main panels and the toast.
             Ui(OPEN_RECHARGE);
             Until(() => mgr.isOpen("充值"));
-            Assert.False(r.littleMap.gameObject.activeSelf);
+            Assert.False(r.littleMap.gameObject.activeSelf || r.toastPanel);
             // Replies and FULL_UPDATE call the open window; an update of a window not open is dropped.
             Reply(W.ShopChongzhiBYFS, 0, "shop.png");
             Reply(W.ShopChongzhiBYFS, 1, "bg.png");
