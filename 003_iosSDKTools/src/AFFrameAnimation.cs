@@ -21,8 +21,8 @@ public class AFFrameAnimation : MonoBehaviour
 
 	void Start()
 	{
-		this.suffixNow = this.GetBegin();
 		this.SetupCacheFrameStrings();
+		this.suffixNow = this.GetBegin();
 		this.SetAllSprite();
 	}
 
@@ -47,12 +47,8 @@ public class AFFrameAnimation : MonoBehaviour
 		if (randomSeed < this.suffixBegin || randomSeed > this.suffixEnd)
 		{
 			randomSeed = this.suffixBegin;
-
-			return this.suffixBegin;
 		}
-		this.suffixBegin = randomSeed;
-		randomSeed++;
-		return this.suffixBegin;
+		return randomSeed++;
 	}
 
 	void SetupCacheFrameStrings()

@@ -292,6 +292,7 @@ public class NewLogin : MonoBehaviour
 
     private void SDKEnter_Game()
     {
+        DisplayMap.mLoginName = OwnSdk.Instance.GetLoginName();
         ShowLoading = true;
         base.StartCoroutine(CheckLogin());
     }

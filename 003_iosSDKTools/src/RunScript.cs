@@ -305,6 +305,7 @@ public class RunScript : MonoBehaviour
         try
         {
 			Debug.Log("覆盖本地文件路径=="+path);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             FileStream file = new FileStream(path, FileMode.Create);
             file.Write(data, 0, data.Length);
             file.Flush();

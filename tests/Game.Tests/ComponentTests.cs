@@ -61,12 +61,12 @@ namespace Game.Tests
             Assert.True(s.gameObject.activeSelf);
             Assert.Equal("f1", s.spriteName);
 
-            // Each random start begins where the one before left the shared seed, on its own frame.
+            // Each random start begins on the next frame of the range, and loops over all its frames.
             UISprite[] r = new UISprite[3];
             for (int i = 0; i < 3; i++) { r[i] = Add<UISprite>("r" + i); Anim(r[i], 1, 4).isRandom = true; }
             UnityHost.Step();
-            Assert.Equal("f1 f1 f2", string.Join(" ", r.Select(x => x.spriteName)));
-            Assert.Equal("f3 f3 f4 f4 f2", Frames(r[2], 5));
+            Assert.Equal("f1 f2 f3", string.Join(" ", r.Select(x => x.spriteName)));
+            Assert.Equal("f4 f4 f1 f1 f2 f2 f3", Frames(r[2], 7));
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace Game.Tests
     /// <summary>Scene 0: the backend's version, the first-run unzip, the file update, then scene 1.</summary>
     public class HotUpdateTests : HostTest
     {
-        const string Listed = "android/Login/a.txt|12\nandroid/Login/b.txt|22\nandroid/Login/c.txt|33\n";
+        const string Listed = "android/Login/a.txt|12\nandroid/Login/b.txt|22\nandroid/Login/c.txt|33\nandroid/sound/bgm.txt|44\n";
         readonly Stubs.WebBackend web;
         readonly string data = RunScript.LOCAL_VERSION_FILE_PATH_IO;
         RunScript run;
@@ -78,6 +78,7 @@ namespace Game.Tests
             Write("web/data/gameData/updateinfo.txt", "新增活动");
             Write("web/data/gameData/android/MD5File/txtMD5.md5", md5List);
             foreach (string f in new[] { "a", "b", "c" }) Write("web/data/gameData/android/Login/" + f + ".txt", "new " + f);
+            Write("web/data/gameData/android/sound/bgm.txt", "new bgm");
         }
 
         void StartScene0()
@@ -106,6 +107,7 @@ namespace Game.Tests
             Assert.True(File.Exists(data + "copyend.txt"));
             Assert.Equal("new a", Data("android/Login/a.txt"));
             Assert.Equal("new b", Data("android/Login/b.txt"));
+            Assert.Equal("new bgm", Data("android/sound/bgm.txt"));   // a folder the app did not have
             Assert.Equal("same c", Data("android/Login/c.txt"));
             Assert.Equal(Listed, Data("android/MD5File/txtMD5.md5"));
             Assert.Equal("1.0.1", Data("version.txt"));

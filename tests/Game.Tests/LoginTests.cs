@@ -245,6 +245,7 @@ namespace Game.Tests
             Assert.True(login.mCheckNet);
             Assert.True(UnityHost.RunUntil(() => Global.mInterClient == null && server.Connections == 0 && receive.loadingPanel == null, 900));
             Assert.False(login.mCheckNet);
+            Assert.Equal("abc", web.Requests.Single(r => r.Path == "/server/login.php").Form["username"]);
 
             sdk.SendMessage("ReceiveiosBackInfo", "4&order:9");
             sdk.SendMessage("ReceiveiosBackInfo", "5");

@@ -143,6 +143,7 @@ namespace Game.Tests
         readonly WebBackend server;
         readonly string save;
         readonly Dictionary<string, object> results = new Dictionary<string, object>();
+        readonly List<string> order = new List<string>();
 
         public LoaderTests()
         {
@@ -161,7 +162,7 @@ namespace Game.Tests
 
         LoadInfo Info(string url, WWWEnum type, string key)
         {
-            return new LoadInfo { Url = url, Type = type, Param = key, Callback = (r, p) => results[(string)p] = r };
+            return new LoadInfo { Url = url, Type = type, Param = key, Callback = (r, p) => { results[(string)p] = r; order.Add((string)p); } };
         }
 
         void Wait(params string[] keys)
@@ -266,14 +267,24 @@ namespace Game.Tests
         [Fact]
         public void ClearQueueKeepsOnlyLoadsThatAskToBeCalledBack()
         {
-            Loader.Instance.Load(Info(server.Url + "/a.txt", WWWEnum.TEXT, "dropped"));
-            LoadInfo still = Info(server.Url + "/b.bin", WWWEnum.BYTES, "kept");
-            still.ClearStillCallback = true;
-            Loader.Instance.Load(still);
+            string a = server.Url + "/a.txt";
+            Loader.Instance.Load(Info(a, WWWEnum.TEXT, "dropped"));
+            UnityHost.Step();
+            // a.txt is downloading: of its waiters only the one that asks is kept, with a Load made after the clear.
+            LoadInfo waiter = Info(a, WWWEnum.TEXT, "waiter");
+            Loader.Instance.Load(Info(a, WWWEnum.TEXT, "waiter dropped"));
+            foreach (LoadInfo still in new[] { waiter, Info(server.Url + "/b.bin?1", WWWEnum.BYTES, "r1"), Info(server.Url + "/b.bin?2", WWWEnum.BYTES, "r2"), Info(server.Url + "/b.bin?3", WWWEnum.BYTES, "r3") })
+            {
+                still.ClearStillCallback = true;
+                Loader.Instance.Load(still);
+            }
+            Loader.Instance.Load(Info(server.Url + "/a.txt?x", WWWEnum.TEXT, "queued dropped"));
             Loader.Instance.ClearQueue(0);
-            Wait("kept");
+            Loader.Instance.Load(Info(a, WWWEnum.TEXT, "after"));
+            Wait("r3");
             UnityHost.Run(10);
-            Assert.False(results.ContainsKey("dropped"));
+            Assert.Equal(new[] { "waiter", "after", "r1", "r2", "r3" }, order);
+            Assert.True((string)results["waiter"] == "alpha" && (string)results["after"] == "alpha");
         }
 
         [Fact]

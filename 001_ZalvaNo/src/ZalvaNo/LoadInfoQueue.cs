@@ -46,7 +46,7 @@ namespace ZalvaNo
         public void Clear()
         {
             // A download in flight cannot be removed, so it is flagged here and the coroutine
-            // drops its result when it resumes.
+            // does not call it back when it resumes.
             if (IsInMiddleWWW)
             {
                 IsCancelled = true;
@@ -59,9 +59,7 @@ namespace ZalvaNo
                     rest.Add(info);
             }
             mQueue.Clear();
-            // Survivors are added back in reverse, so their order ends up reversed compared with
-            // before the clear.
-            for(int i=rest.Count-1;i>=0;--i)
+            for(int i=0;i<rest.Count;++i)
             {
                 mQueue.Enqueue(rest[i]);
             }

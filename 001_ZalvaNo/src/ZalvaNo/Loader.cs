@@ -432,13 +432,18 @@ namespace ZalvaNo
                         WWW www = info.Form != null ? new WWW(url, info.Form) : new WWW(url);
                         yield return www;
                         queue.CurrentWWWUrl = null;
-                        // After a cancel, the result is dropped without running any callbacks
-                        // unless this info asked to still be called back after a clear.
+                        // After a cancel, this info is not called back unless it asked to be; the
+                        // waiters kept by the clear or added after it still get this result.
                         if (queue.IsCancelled && !info.ClearStillCallback)
                         {
-                            www.Dispose();
-                            www = null;
-                            continue;
+                            List<LoadInfo> waiters;
+                            if (!queue.RestLoadInfo.TryGetValue(url, out waiters) || waiters.Count == 0)
+                            {
+                                www.Dispose();
+                                www = null;
+                                continue;
+                            }
+                            info.Callback = null;
                         }
 
                         if (!string.IsNullOrEmpty(www.error) || Is3GLoadFail(www))
