@@ -154,6 +154,12 @@ static class Program
         ui.FCM = Tip(Child(root, "FCM"));
         ui.mChinaLimitTipsLab = Add<UILabel>(ui.FCM, "Text");
         ui.FCM.SetActive(false);
+        ui.UIOpen = Add<AudioSource>(root, "UISound");
+        ui.buttonsound = new AudioClip();
+        ui.interfacesound = new AudioClip();
+        ui.mTabClickSound = new AudioClip();
+        ui.skillPageSound = new AudioClip();
+        ui.ItemAtlas = Add<UIAtlas>(root, "ItemAtlas");
         GameObject go = Child(root, "Login");
         login = go.AddComponent<LoginController>();
         login.sdkBtn = Button(go, "SDK登录", go, "Sdk_LoginClick").gameObject;

@@ -92,6 +92,12 @@ public partial class UIMsgReceive : MonoBehaviour
     public UIAtlas Res_ItemEffect;
     public UIAtlas SelectedEffect;
     public float SelectedEffectTime = 0.1f;
+    public AudioSource UIOpen;              //界面音效的声源(Global.UIOpen)
+    public AudioClip buttonsound;
+    public AudioClip interfacesound;
+    public AudioClip mTabClickSound;
+    public AudioClip skillPageSound;
+    public UIAtlas ItemAtlas;               //物品图集(Global.ItemAtlas)
 
     //打开后自己登记的窗口
     public Medal mMedal;
@@ -198,6 +204,12 @@ public partial class UIMsgReceive : MonoBehaviour
         instance = this;
         Global.mUIReceive = gameObject;
         Global.uiMsgReceive = this;
+        Global.UIOpen = UIOpen;
+        Global.buttonsound = buttonsound;
+        Global.interfacesound = interfacesound;
+        Global.mTabClickSound = mTabClickSound;
+        Global.skillPageSound = skillPageSound;
+        Global.ItemAtlas = ItemAtlas;
         uiMsgFunMap[MsgTypeID.eFullShield] = new UIDeal_FULLSHIELD();
         uiMsgFunMap[(int)FullShieldInnerID.eFsUpdate] = new UIDeal_UPDATE_SHORTCUTBAR();
     }

@@ -1,7 +1,6 @@
 // Stand-in for NGUI's example inventory (InvBaseItem, InvGameItem, InvDatabase, InvEquipment,
 // UIItemSlot, UIItemStorage), which the game's EquipItems, EquipRandomItem, UIEquipmentSlot and
-// UIStorageSlot build on. Not NGUI's code. Attachment points (the game's InvAttachmentPoint) are
-// not driven: equipping only fills the slot.
+// UIStorageSlot build on. Not NGUI's code.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,6 +17,8 @@ public class InvBaseItem
     public int minItemLevel = 1;
     public int maxItemLevel = 50;
     public string iconName = "";
+    /// <summary>The prefab shown at the attachment point of the slot while the item is equipped.</summary>
+    public GameObject attachment;
 }
 
 public class InvGameItem
@@ -86,7 +87,17 @@ public class InvEquipment : MonoBehaviour
         if (slot == InvBaseItem.Slot.None || (item != null && item.baseItem != null && item.baseItem.slot != slot)) return item;
         InvGameItem prev = mItems[(int)slot - 1];
         mItems[(int)slot - 1] = item;
+        Attach(transform, slot, item != null && item.baseItem != null ? item.baseItem.attachment : null);
         return prev;
+    }
+
+    // Shows the prefab (null takes it away) at the game's attachment points (InvAttachmentPoint,
+    // in part 003) of the slot under this object.
+    static void Attach(Transform t, InvBaseItem.Slot slot, GameObject prefab)
+    {
+        foreach (Component c in t.gameObject.components.ToArray())
+            if (c.GetType().Name == "InvAttachmentPoint" && ((dynamic)c).slot == slot) ((dynamic)c).Attach(prefab);
+        foreach (Transform child in t.children.ToArray()) Attach(child, slot, prefab);
     }
 
     public InvGameItem GetItem(InvBaseItem.Slot slot)

@@ -152,12 +152,16 @@ namespace Game.Tests
         [Fact]
         public void InventoryExamplesEquipMoveAndAttachItems()
         {
+            GameObject sword = UnityHost.Prefab("sword"), shield = UnityHost.Prefab("shield");
             InvDatabase db = Add<InvDatabase>("db");
-            db.items.Add(new InvBaseItem { id16 = 1, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 4 });
+            db.items.Add(new InvBaseItem { id16 = 1, name = "Sword", slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 4, attachment = sword });
             InvEquipment eq = Add<InvEquipment>("hero");
+            InvAttachmentPoint hand = UIScene.Add<InvAttachmentPoint>(eq.gameObject, "hand");
+            hand.slot = InvBaseItem.Slot.Weapon;
             eq.gameObject.AddComponent<EquipItems>().itemIDs = new[] { 1, 99 };
             UnityHost.Step();
             Assert.Equal("Sword", eq.GetItem(InvBaseItem.Slot.Weapon).baseItem.name);
+            Assert.Equal("sword(Clone)", hand.transform.GetChild(0).name);
             Assert.True(Logged("Can't resolve the item ID of 99"));
             Assert.Null(eq.GetComponent<EquipItems>());
 
@@ -175,6 +179,7 @@ namespace Game.Tests
             UICamera.Click(bag.gameObject);
             UnityHost.Step();
             Assert.Null(eq.GetItem(InvBaseItem.Slot.Weapon));
+            Assert.Equal(0, hand.transform.childCount);
             Assert.EndsWith(" Sword", bag.label.text);
             Assert.Equal("", weapon.label.text);
 
@@ -186,9 +191,7 @@ namespace Game.Tests
             Assert.Equal("Sword", got.baseItem.name);
             Assert.InRange(got.itemLevel, 3, 4);
 
-            InvAttachmentPoint hand = Add<InvAttachmentPoint>("hand");
             hand.transform.position = new Vector3(5f, 0f, 0f);
-            GameObject sword = UnityHost.Prefab("sword"), shield = UnityHost.Prefab("shield");
             GameObject first = hand.Attach(sword);
             Assert.Same(first, hand.Attach(sword));
             Assert.Same(hand.transform, first.transform.parent);

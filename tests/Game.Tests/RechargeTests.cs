@@ -144,6 +144,7 @@ namespace Game.Tests
             prefab.ItemTex = Add<UITexture>(prefab.gameObject, "Tex");
             prefab.Num = Add<UILabel>(prefab.gameObject, "Num");
             prefab.ItemEffect = Add<UISprite>(prefab.gameObject, "Effect");
+            Add<UISprite>(prefab.gameObject, "Icon").gameObject.AddComponent<AFItemAtlas>();
             prefab.gameObject.AddComponent<BoxCollider>();
             panel.ItemPrefab = prefab.gameObject;
             go.SetActive(true);
@@ -152,6 +153,8 @@ namespace Game.Tests
             Assert.Equal(("lingqu_a", "100"), (panel.LQButton.spriteName, panel.Need.text));
             SevenDayItem[] items = panel.Item.Cast<Transform>().Select(t => t.GetComponent<SevenDayItem>()).ToArray();
             Assert.Equal(new[] { "1", "5" }, items.Select(i => i.Num.text));
+            UnityHost.Step();
+            Assert.Same(receive.ItemAtlas, items[0].transform.Find("Icon").GetComponent<UISprite>().atlas);
             Assert.True(UnityHost.RunUntil(() => items[0].ItemTex.mainTexture != null));
             Assert.Equal((20001, 40, "zi"), (items[0].TypeID, items[0].ItemTex.mainTexture.width, items[0].EffectColor));
 
@@ -159,16 +162,19 @@ namespace Game.Tests
             Assert.True(UnityHost.RunUntil(() => Got(InterMsgID.GET_ITEM_DESP, 20002) == 1));
             UnityHost.Run(60);
             Assert.Equal((1, 0), (Got(InterMsgID.GET_ITEM_DESP, 20002), items[1].TypeID));
-            Push(InterMsgID.ITEM_DESP, new object[] { 20002, "金砖", 10 }.Concat(Enumerable.Repeat((object)0, 15)).Concat(new[] { "" }).ToArray());
+            Push(InterMsgID.ITEM_DESP, new object[] { 20002, "金砖", 10, 0, 0, 20, 5, 9 }.Concat(Enumerable.Repeat((object)0, 10)).Concat(new[] { "金光闪闪" }).ToArray());
             Assert.True(UnityHost.RunUntil(() => items[1].ItemTex.mainTexture != null));
             Assert.Equal((20002, 48), (items[1].TypeID, items[1].ItemTex.mainTexture.width));
 
             Assert.True(UICamera.Click(items[1].gameObject));
             Assert.True(receive.itemTipPanel.gameObject.activeSelf);
             Assert.Equal(20002, receive.itemTipPanel.mItem.mTypeID);
+            Assert.Equal("金砖\n<span class=\"i_need_fail\">需要等级:20</span>\n基础属性<br>物攻:<span class=\"i_value_base\">5-9</span>\n物品描述<br>金光闪闪  <br>",
+                receive.itemTipPanel.mTipLabel.text);
             Assert.Equal(new Vector3(173, 0, 0), panel.SelectedEffect.transform.localPosition);
 
             Assert.True(UICamera.Click(panel.LQButton.gameObject));
+            Assert.True(receive.UIOpen.isPlaying && receive.UIOpen.clip == receive.buttonsound);
             Assert.True(UnityHost.RunUntil(() => Got(InterMsgID.ICON_TALK, "jfdh", "", "3") == 1));
         }
 

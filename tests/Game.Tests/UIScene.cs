@@ -13,6 +13,7 @@ namespace Game.Tests
         public static UIMsgReceive Build()
         {
             GameObject ui = new GameObject("UIMsgReceive");
+            ui.SetActive(false);
             UIMsgReceive receive = ui.AddComponent<UIMsgReceive>();
             receive.Windows = Child(ui, "Windows");
             receive.fullShiledMgr = Add<FullShiledMgr>(ui, "FullShield");
@@ -22,6 +23,11 @@ namespace Game.Tests
             receive._GamePanelController = Add<GamePanelController>(ui, "GamePanel");
             receive._xmlDataParse = Add<XmlDataParse>(ui, "XmlData");
             receive.itemTipPanel = Add<ItemTipPanel>(ui, "ItemTip");
+            receive.itemTipPanel.mTipLabel = receive.itemTipPanel.gameObject.AddComponent<UILabel>();
+            // The UI sounds' source and clips, and the item atlas, that the scene hands to Global.
+            receive.UIOpen = ui.AddComponent<AudioSource>();
+            receive.buttonsound = new AudioClip();
+            receive.ItemAtlas = Add<UIAtlas>(ui, "ItemAtlas");
             receive.FCM = Child(ui, "FCM");
             receive.mChinaLimitTipsLab = Add<UILabel>(receive.FCM, "Text");
             receive.FCM.SetActive(false);
@@ -41,6 +47,7 @@ namespace Game.Tests
             receive._UICamera = receive._Camera.gameObject.AddComponent<UICamera>();
             receive._GameCameraEffect = receive._Camera.gameObject.AddComponent<GameCameraEffect>();
             receive._GameCameraEffect.enabled = false;
+            ui.SetActive(true);
             return receive;
         }
 
