@@ -1,7 +1,7 @@
 // Stand-in for the QuickSDK channel SDK (quicksdk.QuickSDK, quicksdk.OrderInfo, quicksdk.UserInfo):
 // sign-in and billing. Not QuickSDK's code, and it reaches no channel. Login signs in the user the
-// host chose; the channel is the one the host set (0: none). Billing answers "not paid": only a
-// test's own call to SetPaid changes that. UnityHost.Reset restores all of it.
+// host chose; the channel is the one the host set (0: none). Billing always answers "not paid".
+// UnityHost.Reset restores all of it.
 using System.Collections.Generic;
 
 namespace quicksdk
@@ -29,7 +29,6 @@ namespace quicksdk
     public class QuickSDK
     {
         static readonly QuickSDK instance = new QuickSDK();
-        static bool paid;
 
         /// <summary>Host: the user the next login signs in; null cancels the login.</summary>
         public static UserInfo user;
@@ -50,19 +49,15 @@ namespace quicksdk
         /// <summary>The signed-in user, or null when the login was cancelled.</summary>
         public UserInfo login() { return user; }
 
-        /// <summary>Sends the order to the channel's billing; true when it was paid.</summary>
+        /// <summary>Sends the order to the channel's billing; true when it was paid (never here).</summary>
         public bool pay(OrderInfo order)
         {
             orders.Add(order);
-            return paid;
+            return false;
         }
-
-        /// <summary>Test only: makes billing answer paid (or unpaid again).</summary>
-        public static void SetPaid(bool value) { paid = value; }
 
         internal static void Reset()
         {
-            paid = false;
             user = null;
             channel = 0;
             orders.Clear();

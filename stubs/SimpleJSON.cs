@@ -10,13 +10,12 @@ using System.Text;
 
 namespace quicksdk.SimpleJSON
 {
-    public enum JSONBinaryTag : byte { Array = 1, Class = 2, Value = 3, IntValue = 4, DoubleValue = 5, BoolValue = 6, FloatValue = 7 }
+    public enum JSONBinaryTag : byte { Value = 3, IntValue = 4, DoubleValue = 5, BoolValue = 6, FloatValue = 7 }
 
     public class JSONNode
     {
         public virtual JSONNode this[string aKey] { get { return null; } }
         public virtual JSONNode this[int aIndex] { get { return null; } }
-        public virtual int Count { get { return 0; } }
         public virtual string Value { get { return ""; } set { } }
 
         public virtual int AsInt
@@ -163,7 +162,6 @@ namespace quicksdk.SimpleJSON
         }
 
         public override JSONNode this[int aIndex] { get { return aIndex >= 0 && aIndex < items.Count ? items[aIndex].Value : null; } }
-        public override int Count { get { return items.Count; } }
 
         public override string ToString(string aPrefix)
         {
@@ -178,7 +176,6 @@ namespace quicksdk.SimpleJSON
         internal readonly List<JSONNode> list = new List<JSONNode>();
 
         public override JSONNode this[int aIndex] { get { return aIndex >= 0 && aIndex < list.Count ? list[aIndex] : null; } }
-        public override int Count { get { return list.Count; } }
 
         public override string ToString(string aPrefix)
         {

@@ -8,8 +8,9 @@ namespace InterMsg
 {
     /// <summary>
     /// Ids of the messages InterClient sends and handles, beside the request ids written in the
-    /// request senders. A reply's id is its request's id plus one; the UI reply has the id that
-    /// ProtoMsgId.enCmdUIReq names, and the pushed notices have ids of their own.
+    /// request senders. LOGIN_RESULT answers AUTHENTICATE, CHARACTER_LIST answers LIST_CHARACTER
+    /// and CREATE_CHARACTER, ITEM_DESP answers GET_ITEM_DESP; ICON_TALK is answered by UI replies,
+    /// whose id ProtoMsgId.enCmdUIReq names; the other server messages are notices.
     /// </summary>
     public static class InterMsgID
     {
@@ -212,8 +213,8 @@ namespace InterMsg
         }
 
         /// <summary>
-        /// 物品定义: int type id, string name, int icon, quality, SubType, need level, DC, DCMax,
-        /// MC, MCMax, SC, SCMax, AC, ACMax, MAC, MACMax, MaxHp, MaxMp, then string description.
+        /// An item definition: int type id, string name, int icon, quality, SubType, need level, DC,
+        /// DCMax, MC, MCMax, SC, SCMax, AC, ACMax, MAC, MACMax, MaxHp, MaxMp, then string description.
         /// </summary>
         private void netNotifyItemDesp(ByteArray msg)
         {
@@ -257,7 +258,7 @@ namespace InterMsg
 
         #region Requests
 
-        /// <summary>登录验证: the reply comes to MsgDispatch id 1.</summary>
+        /// <summary>Signs in with the key: the result comes to MsgDispatch id 1.</summary>
         public void Authenticate(int type, string key, int version, int flag)
         {
             ByteArray ba = BuildBA(InterMsgID.AUTHENTICATE);
@@ -275,7 +276,7 @@ namespace InterMsg
             SendMsg(ba);
         }
 
-        /// <summary>创建角色: the new list comes as CHARACTER_LIST.</summary>
+        /// <summary>Creates a character: the new list comes as CHARACTER_LIST.</summary>
         public void CreateCharacter(string name)
         {
             ByteArray ba = BuildBA(InterMsgID.CREATE_CHARACTER);

@@ -39,6 +39,8 @@ public class GetHotUpdateAssets {
 		list_getAllAssets_path.Clear();
 		dic_getAllAssets_bytes.Clear();
 		dic_getAllAssets_assetBundle.Clear();
+		list_getAssets_types.Clear();
+		list_getSpecialAssetBundle_names.Clear();
 		getAllFolderFiles(RunScript.LOCAL_VERSION_FILE_PATH_IO +  RunScript.platdform);
 		ReadFileInList (ref list_getAssets_types,typeFileName);
 		ReadFileInList (ref list_getSpecialAssetBundle_names,specialABFileName);

@@ -24,9 +24,6 @@ public class UIInput : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement;
     public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
@@ -39,9 +36,7 @@ public class UIGrid : MonoBehaviour
         {
             if (!t.gameObject.activeSelf) continue;
             float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
+            t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
             if (++x >= maxPerLine && maxPerLine > 0)
             {
                 x = 0;

@@ -8,7 +8,7 @@ using UnityEngine;
 [Serializable]
 public class InvBaseItem
 {
-    public enum Slot { None, Weapon, Shield, Body, Shoulders, Bracers, Boots, Trinket, _LastDoNotUse }
+    public enum Slot { None, Weapon, _LastDoNotUse }
 
     /// <summary>The item's id inside its database (a full id is the database id &lt;&lt; 16 | this).</summary>
     public int id16;

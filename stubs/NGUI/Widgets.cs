@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { TopLeft, Top, Center }
 
     public Color color = Color.white;
     public int depth;

@@ -8,7 +8,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -26,7 +26,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXEditor = 0, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -83,7 +83,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { prefs[key] = value; }
         public static void SetInt(string key, int value) { prefs[key] = value; }
         public static void DeleteAll() { prefs.Clear(); }
-        public static void Save() { }
 
         public static string GetString(string key, string defaultValue = "")
         {
@@ -121,19 +120,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
-    }
-
     public static class SceneManager
     {
         /// <summary>What each scene holds: the host registers a builder per build index.</summary>
         public static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
-        static int active = -1;
         static int pending = -1;
-
-        public static Scene GetActiveScene() { return new Scene { buildIndex = active }; }
 
         // As in Unity, the scene changes at the end of the frame.
         public static void LoadScene(int sceneBuildIndex) { pending = sceneBuildIndex; }
@@ -145,7 +136,6 @@ namespace UnityEngine.SceneManagement
             pending = -1;
             foreach (GameObject go in UnityHost.objects.ToArray())
                 if (go.transform.parent == null && go.inScene && !go.keepOnLoad) UnityHost.Kill(go, true);
-            active = index;
             Action build;
             if (builders.TryGetValue(index, out build)) build();
         }
@@ -153,7 +143,7 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             builders.Clear();
-            active = pending = -1;
+            pending = -1;
         }
     }
 }

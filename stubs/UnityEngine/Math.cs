@@ -24,7 +24,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
         public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
@@ -44,7 +43,6 @@ namespace UnityEngine
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
     }
 
@@ -77,8 +75,6 @@ namespace UnityEngine
         {
             return Axis(0f, 1f, 0f, e.y) * Axis(1f, 0f, 0f, e.x) * Axis(0f, 0f, 1f, e.z);
         }
-
-        public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
 
         static Quaternion Axis(float ax, float ay, float az, float degrees)
         {
@@ -148,11 +144,5 @@ namespace UnityEngine
         public static int Range(int min, int max)
         {
             lock (rng) return max <= min ? min : rng.Next(min, max);
-        }
-
-        public static float Range(float min, float max)
-        {
-            lock (rng) return min + (float)rng.NextDouble() * (max - min);
-        }
-    }
+        }    }
 }

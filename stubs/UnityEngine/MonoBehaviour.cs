@@ -61,11 +61,6 @@ namespace UnityEngine
                 if (c.methodName == methodName) c.Stop();
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.Stop();
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in routines.ToArray()) c.Stop();
@@ -81,19 +76,9 @@ namespace UnityEngine
             invokes.Add(new Invocation { method = methodName, time = Time.time + time, repeat = repeatRate });
         }
 
-        public void CancelInvoke()
-        {
-            invokes.Clear();
-        }
-
         public void CancelInvoke(string methodName)
         {
             invokes.RemoveAll(i => i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return invokes.Exists(i => i.method == methodName);
         }
 
         public static void print(object message)
@@ -123,7 +108,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     // A running coroutine: a stack of enumerators, the innermost on top, and what it waits for.

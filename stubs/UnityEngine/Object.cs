@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get { return mName; } set { mName = value; } }
 
-        public int GetInstanceID() { return id; }
-
         // A destroyed object equals null, as in Unity.
         public override bool Equals(object other)
         {
@@ -231,11 +229,7 @@ namespace UnityEngine
         public string tag { get { return go.tag; } set { go.tag = value; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component

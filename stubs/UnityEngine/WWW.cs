@@ -35,7 +35,6 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
         public override bool keepWaiting { get { return !done; } }
         public string error { get { return done ? err : null; } }
         public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
@@ -193,7 +192,6 @@ namespace UnityEngine
     public class AssetBundleRequest : AsyncOperation
     {
         public Object[] allAssets { get; internal set; }
-        public Object asset { get { return allAssets != null && allAssets.Length > 0 ? allAssets[0] : null; } }
     }
 
     public class AudioClip : Object { }
@@ -205,9 +203,9 @@ namespace UnityEngine
         public TextureWrapMode wrapMode { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Clamp = 1 }
 
     public class Texture2D : Texture
     {
