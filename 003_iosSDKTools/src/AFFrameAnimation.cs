@@ -96,6 +96,8 @@ public class AFFrameAnimation : MonoBehaviour
 		{
 			if (this.playOnceOnEnable)
 			{
+				this.suffixNow = this.suffixBegin;
+				this.SetAllSprite();
 				this.gameObject.SetActive(false);
 
 				return;

@@ -23,7 +23,7 @@ public class AFLoading : MonoBehaviour
 
 	void Update()
 	{
-		this.time += Time.deltaTime / Time.timeScale;
+		this.time += Time.unscaledDeltaTime;
 		if (this.time >= 0.01f)
 		{
 			this.time = 0f;

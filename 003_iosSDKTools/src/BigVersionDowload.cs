@@ -90,9 +90,16 @@ public class BigVersionDowload : MonoBehaviour
            }
            if (www.error == null&&!channelID.Equals("0"))
            {
-               MessageJson msgJsonRecieve = JsonMapper.ToObject<MessageJson>(www.text);
-               int.TryParse(msgJsonRecieve.version, out SERVER_VER);
-               DOWNLOAD_URL = msgJsonRecieve.url;
+               try
+               {
+                   MessageJson msgJsonRecieve = JsonMapper.ToObject<MessageJson>(www.text);
+                   int.TryParse(msgJsonRecieve.version, out SERVER_VER);
+                   DOWNLOAD_URL = msgJsonRecieve.url;
+               }
+               catch
+               {
+                   Debug.LogError("渠道版本信息出错！");
+               }
            }
            int SerVer = SERVER_VER;
            if (SerVer == 0)

@@ -30,7 +30,7 @@ public class CZLB : MonoBehaviour {
 	private float mTime;
 	void Update() {
 		if(SelectedEffect.atlas != null) {
-			mTime += Time.deltaTime / Time.timeScale;
+			mTime += Time.unscaledDeltaTime;
 			if(mTime >= _UIMsgReceive.SelectedEffectTime) {
 				mTime = 0f;
 				SelectedState += 1;
@@ -115,6 +115,7 @@ public class CZLB : MonoBehaviour {
 			if(pngTexture != null) {
 				if(ItemMat.ContainsKey(mParam.IconID)) {
 					mParam.ItemTex.material = ItemMat[mParam.IconID];
+					Destroy(pngTexture);
 				} else {
 					Material mat = new Material(Item_Shader);
 					mat.mainTexture = pngTexture;
@@ -191,6 +192,7 @@ public class CZLB : MonoBehaviour {
 			if(pngTexture != null) {
 				if(ItemMat.ContainsKey(mParam.IconID)) {
 					mParam.ItemTex.material = ItemMat[mParam.IconID];
+					Destroy(pngTexture);
 				} else {
 					Material mat = new Material(Item_Shader);
 					mat.mainTexture = pngTexture;

@@ -161,7 +161,7 @@ public class CZPrefab : MonoBehaviour {
 			orderInfo.count = count;
 			orderInfo.extrasParams = string.Format ("sid={0}|platid={1}|time={2}|sign={3}|scale={4}|player={5}", DisplayMap.mServerId, DisplayMap.mServerId, ticks, sign, scale, ((InterMsg.InterGhost)Global.mInterClient.mMainCharacter).mName);
 			orderInfo.callbackUrl = "http://center.game-operator.example/iface/quicksdk/pay.php";
-			orderInfo.price = scale;
+			orderInfo.price = discount;
 			orderInfo.quantifier = "个";
 			orderInfo.goodsDesc = string.Format("购买" + count + "元宝");
 			if (EventHandle.Instance.isAlert) {

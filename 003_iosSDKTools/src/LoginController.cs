@@ -196,7 +196,7 @@ public class LoginController : MonoBehaviour
         {
             if (mCheckNetTime < 15.0f)
             {
-                mCheckNetTime += Time.deltaTime / Time.timeScale;
+                mCheckNetTime += Time.unscaledDeltaTime;
             }
             else
             {
@@ -224,7 +224,7 @@ public class LoginController : MonoBehaviour
         #region 进入游戏状态全屏遮罩控制
         if (startChange)
         {
-            Change_time += Time.deltaTime / Time.timeScale;
+            Change_time += Time.unscaledDeltaTime;
             if (Change_time >= 0.02f)
             {
                 if (DisplayMap.ChangeCameraParam > UICamera.mainCamera.orthographicSize)
@@ -535,7 +535,7 @@ public class LoginController : MonoBehaviour
     {
         MD5 md5 = new MD5CryptoServiceProvider();
 
-        byte[] bytes = md5.ComputeHash(Encoding.Default.GetBytes(input), 0, input.Length);
+        byte[] bytes = md5.ComputeHash(Encoding.Default.GetBytes(input));
         string strValue = string.Empty;
         for (int i = 0; i < bytes.Length; i++)
         {
@@ -595,6 +595,7 @@ public class LoginController : MonoBehaviour
         if (getData.error != null)
         {
             Debug.Log("error = " + getData.error);
+            checkLogin(101);
         }
         else
         {
@@ -1076,15 +1077,15 @@ public class LoginController : MonoBehaviour
                     }
                 }
             }
+        }
 
-            if (index == 0)
-            {
-                StartCoroutine(PostAddCharacter());
-            }
-            else
-            {
-                StartCoroutine(PostDelectChar());
-            }
+        if (index == 0)
+        {
+            StartCoroutine(PostAddCharacter());
+        }
+        else
+        {
+            StartCoroutine(PostDelectChar());
         }
     }
     

@@ -114,9 +114,16 @@ public class NewNetRightPanel : MonoBehaviour
       }
         else if (spMsg[i].Contains("neti") && allnetCompent[spClassName] != null)
       {
-        // A new reward item is added on each call without removing ones from earlier calls.
+        // The reward item from an earlier call is replaced by a new one.
         RechargeItem g = GameObject.Instantiate(item);
         GameObject spGameobj = (GameObject)allnetCompent[spClassName];
+        foreach (Transform old in spGameobj.transform)
+        {
+          if (old.name.Contains("(Clone)"))
+          {
+            Destroy(old.gameObject);
+          }
+        }
         g.transform.SetParent(spGameobj.transform);
         g.transform.localPosition = Vector3.zero;
         g.transform.localScale = new Vector3(1,1,1);

@@ -48,6 +48,9 @@ public class NewTitlePanel : MonoBehaviour {
     void OnEnable()
     {
         MsgDispatch.AddListener((int)ProtoMsgId.enCmdUIReq, netCallBack);
+        if (list_buttons != null) {
+            StartCoroutine(updateNetButtons());
+        }
     }
     void OnDisable()
     {

@@ -23,6 +23,7 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
+            Time.unscaledDeltaTime = FrameTime;
             Time.unscaledTime += FrameTime;
 
             foreach (MonoBehaviour mb in Live<MonoBehaviour>())
@@ -258,13 +259,14 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }

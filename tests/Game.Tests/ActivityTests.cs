@@ -117,8 +117,9 @@ namespace Game.Tests
             Assert.Equal("2", Tab(panel, 1).NumLabel.text);
             Assert.False(Tab(panel, 2).NumBG.activeSelf);
 
-            Push(InterMsgID.UI_REPLY, 200, 11, "libao#netp.netl_name@甲?netb_do@xshd_lq1_L?neti_items@20001x5|20001x1$netl_name@乙"
-                + "%netl_title@七日礼包?netb_get@xshd_get?nett_bg@banner?neti_reward@20001x2?_||");
+            string libao = "libao#netp.netl_name@甲?netb_do@xshd_lq1_L?neti_items@20001x5|20001x1$netl_name@乙"
+                + "%netl_title@七日礼包?netb_get@xshd_get?nett_bg@banner?neti_reward@20001x2?_||";
+            Push(InterMsgID.UI_REPLY, 200, 11, libao);
             Transform page = panel.transform.Find("RightPanel/libao");
             Assert.True(UnityHost.RunUntil(() => page.gameObject.activeSelf));
             Assert.False(panel.transform.Find("RightPanel/other").gameObject.activeSelf);
@@ -129,7 +130,12 @@ namespace Game.Tests
             Assert.Equal(new Vector3(0, -90, 0), row2.localPosition);
             Assert.Equal("yilingqu", row1.Find("netb_do").GetComponent<UISprite>().spriteName);
             Assert.Equal(new[] { "5", "1" }, row1.Find("neti_items").Cast<Transform>().Select(t => t.GetComponent<RechargeItem>().Num.text));
+            // The same page again replaces its reward item.
+            Push(InterMsgID.UI_REPLY, 200, 11, libao.Replace("七日礼包", "七日大礼"));
+            Assert.True(UnityHost.RunUntil(() => page.Find("netl_title").GetComponent<UILabel>().text == "七日大礼"));
+            UnityHost.Step();
             RechargeItem reward = page.Find("neti_reward").GetComponentInChildren<RechargeItem>();
+            Assert.Equal(1, page.Find("neti_reward").childCount);
             Assert.Equal("2", reward.Num.text);
 
             // The rewards ask for their item's definition; its icon then comes from the resource server.
@@ -219,6 +225,13 @@ namespace Game.Tests
 
             Assert.True(UICamera.Click(buttons[0].gameObject));
             Assert.True(UnityHost.RunUntil(() => receive.fullShiledMgr.isOpen("七日")));
+
+            // Hidden and shown again, the panel still refreshes its buttons.
+            GameObject title = buttons[0].transform.parent.parent.gameObject;
+            title.SetActive(false);
+            title.SetActive(true);
+            Push(InterMsgID.UI_REPLY, 300, 3, "||00:00:00|23:59:59");
+            Assert.True(UnityHost.RunUntil(() => buttons[2].gameObject.activeSelf));
         }
 
         [Fact]

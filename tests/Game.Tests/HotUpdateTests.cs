@@ -151,6 +151,14 @@ namespace Game.Tests
             Assert.True(UnityHost.RunUntil(() => scene1));
             Assert.Equal("", tips.textInfo.text);
             Assert.DoesNotContain(web.Requests, r => r.Path.Contains("MD5File") || r.Path.Contains("Login"));
+
+            // A channel build also asks the channel server; an answer that is no JSON still goes on.
+            scene1 = false;
+            quicksdk.QuickSDK.channel = 5;
+            Write("web/cs/platinfo.php", "busy");
+            StartScene0();
+            Assert.True(UnityHost.RunUntil(() => scene1));
+            Assert.Contains(web.Requests, r => r.Path == "/cs/platinfo.php");
         }
 
         [Fact]

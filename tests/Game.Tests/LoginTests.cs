@@ -76,12 +76,13 @@ namespace Game.Tests
             ServerInfo(server.Port.ToString());
             Write("server/login.php", "KEY-0001");
             Bundle("characterpanel", typeof(mCharacter));
+            quicksdk.QuickSDK.user.uid = "玩家u1";
             NewLogin nl = OpenLogin();
             Click(nl);
             ByteArray auth = Got(InterMsgID.AUTHENTICATE);
             Assert.Equal(new object[] { 101, "KEY-0001", 1999, 0 }, new object[] { auth.readInt(), auth.readUTF(), auth.readInt(), auth.readInt() });
             Dictionary<string, string> form = web.Requests.Single(r => r.Path == "/server/login.php").Form;
-            Assert.Equal(("u1", "c1wan", "7", Md5("u1c1wan7" + Global.serverkey)), (form["username"], form["unionid"], form["servernum"], form["sign"]));
+            Assert.Equal(("玩家u1", "c1wan", "7", Md5("玩家u1c1wan7" + Global.serverkey)), (form["username"], form["unionid"], form["servernum"], form["sign"]));
 
             // A login result ends the network check; 101-105 fail, 106 is a full server.
             Push(InterMsgID.LOGIN_RESULT, 103);
@@ -127,6 +128,14 @@ namespace Game.Tests
                 nl.CloseTipPanel();
             }
             Assert.Equal(0, server.Connections);
+
+            // The login check cannot be reached (login.php is missing): a failure the player can retry.
+            nl.mID.text = "u1";
+            UnityHost.Step();
+            Click(nl);
+            Assert.True(UnityHost.RunUntil(() => login.mAuthenTips.activeSelf));
+            Assert.Equal("登录失败，请稍后再试！", login.tipsText.text);
+            Assert.False(nl.ShowLoading || login.mCheckNet);
         }
 
         [Fact]
@@ -217,11 +226,12 @@ namespace Game.Tests
             channel.OnClickSure();
             Assert.False(channel.gameObject.activeSelf);
 
-            Write("res/xml/gongyong/update/appstore/appstore.xml", "<info><ip>203.0.113.20</ip></info>");
+            // The IP list cannot be read: the record goes to the default address. Then read from the list.
             Write("role/role.php", "ok");
             login.AddCharacter();
             Assert.True(UnityHost.RunUntil(() => web.Requests.Any(r => r.Path == "/role/role.php")));
-            login.DelectChar();
+            Write("res/xml/gongyong/update/appstore/appstore.xml", "<info><ip>203.0.113.20</ip></info>");
+            login.StartCoroutine("GetIPAddr", 1);
             Assert.True(UnityHost.RunUntil(() => web.Requests.Count(r => r.Path == "/role/role.php") == 2));
             Assert.Equal(new[] { "add|u1_qq|7|1", "del|u1_qq|7|1" }, web.Requests.Where(r => r.Path == "/role/role.php").Select(r => string.Join("|",
                 r.Form["a"], r.Form["account"], r.Form["zoneid"], r.Form["sign"] == Md5("SIGN_SALT_PLACEHOLDER" + r.Form["time"]) ? 1 : 0)));
@@ -232,6 +242,7 @@ namespace Game.Tests
         {
             ServerInfo(server.Port.ToString());
             Write("iface/quicksdk/sdklogin.php", "success");
+            Write("server/login.php", "KEY-0003");
             Bundle("loadingpanel");
             OpenLogin();
             GameObject sdk = new GameObject("SDKBackMsg");
@@ -241,7 +252,7 @@ namespace Game.Tests
             Dictionary<string, string> form = web.Requests.Single(r => r.Path == "/iface/quicksdk/sdklogin.php").Form;
             Assert.Equal(("abc", "xyz", "abc"), (form["uid"], form["token"], OwnSdk.Instance.GetLoginName()));
 
-            // No auth key (login.php is missing), so no login result: the check ends the connecting.
+            // The server never answers the auth key with a login result: the check ends the connecting.
             Assert.True(login.mCheckNet);
             Assert.True(UnityHost.RunUntil(() => Global.mInterClient == null && server.Connections == 0 && receive.loadingPanel == null, 900));
             Assert.False(login.mCheckNet);

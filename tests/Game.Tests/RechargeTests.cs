@@ -107,7 +107,8 @@ namespace Game.Tests
             Assert.True(UnityHost.RunUntil(() => QuickSDK.orders.Count == 2));
 
             OrderInfo order = QuickSDK.orders[0];
-            Assert.Equal(("21", 50.0, 500, 10.0), (order.goodsID, order.amount, order.count, order.price));
+            // The price is the unit price: yuan per diamond.
+            Assert.Equal(("21", 50.0, 500, 50.0 / 500), (order.goodsID, order.amount, order.count, order.price));
             Assert.Equal("134008", QuickSDK.orders[1].goodsID);
             // sid|platid|time|sign|scale|player: the sign is the MD5 of the time plus both server ids.
             string[] extras = order.extrasParams.Split('|');
