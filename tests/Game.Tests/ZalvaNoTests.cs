@@ -295,6 +295,14 @@ namespace Game.Tests
             Assert.Null(results["missing"]);
             Assert.True(Logged("404"));
             Assert.Null(Loader.Instance.Load(new LoadInfo { Url = "x", Category = -1 }));
+
+            // On WebGL a local file that cannot be read fails the same way, and the queue goes on.
+            Loader webGL = new GameObject("webgl").AddComponent<Loader>();
+            webGL.Init(save, true);
+            webGL.Load(Info(Path.Combine(dir, "web/none.txt"), WWWEnum.TEXT, "none"));
+            webGL.Load(Info(Path.Combine(dir, "web/a.txt"), WWWEnum.TEXT, "local"));
+            Wait("none", "local");
+            Assert.True(results["none"] == null && (string)results["local"] == "alpha");
         }
     }
 }

@@ -110,7 +110,17 @@ namespace ZalvaNo
             // system, and no request is made.
             if (mIsWebGL && url.IndexOf("http", StringComparison.Ordinal) != 0)
             {
-                byte[] localBytes = File.ReadAllBytes(url);
+                byte[] localBytes;
+                try
+                {
+                    localBytes = File.ReadAllBytes(url);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogErrorFormat("!!! File error {0} url: {1}", e.Message, info.Url);
+                    InvokeCallback(info.Callback, null, info.Param);
+                    yield break;
+                }
                 SetupPrimitiveData(info, localBytes, ref result, ref theBytes);
                 needDownLoad = false;
             }
@@ -418,7 +428,17 @@ namespace ZalvaNo
                     byte[] theBytes = null;
                     if (mIsWebGL && url.IndexOf("http", StringComparison.Ordinal) != 0)
                     {
-                        byte[] localBytes = File.ReadAllBytes(url);
+                        byte[] localBytes;
+                        try
+                        {
+                            localBytes = File.ReadAllBytes(url);
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogErrorFormat("!!! File error {0} url: {1}", e.Message, info.Url);
+                            InvokeAll(queue, info, null);
+                            continue;
+                        }
                         SetupPrimitiveData(info, localBytes, ref result, ref theBytes);
                         needDownLoad = false;
                     }
@@ -615,6 +635,11 @@ namespace ZalvaNo
                 {
                     AssetBundle assetBundle = www.assetBundle;
                     result = assetBundle!=null?assetBundle.mainAsset:null;
+                    if (assetBundle != null)
+                    {
+                        // Unload(false) keeps the main asset just taken.
+                        assetBundle.Unload(false);
+                    }
                 }
             }
         }
@@ -654,6 +679,10 @@ namespace ZalvaNo
                 {
                     AssetBundle assetBundle = AssetBundle.LoadFromMemory(bytes);
                     result = assetBundle != null ? assetBundle.mainAsset : null;
+                    if (assetBundle != null)
+                    {
+                        assetBundle.Unload(false);
+                    }
                 }
             }
         }
