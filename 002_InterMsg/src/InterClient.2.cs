@@ -13,7 +13,7 @@ namespace InterMsg
 
             int upCount = 0;
             InterGhost ghost = null;
-            Dictionary<object, object> itemlist = null;
+            Dictionary<object, object> itemlist = new Dictionary<object, object>();
 
             // Only the main character's unplaced items (mPosition < 0) that are neither spirit nor
             // mount equipment use the character's own upgrade count. Everything else gets no
@@ -31,7 +31,7 @@ namespace InterMsg
                 //精灵或怪物的装备
                 lock (mMap.mMiniGhosts)
                 {
-                    // If the target is not in the map, upCount stays 0 and itemlist stays null.
+                    // If the target is not in the map, upCount stays 0 and itemlist stays empty.
                     if (mMap.mMiniGhosts.ContainsKey((uint)targetID))
                     {
                         ghost = (InterGhost)mMap.mMiniGhosts[(uint)targetID];
@@ -828,7 +828,7 @@ namespace InterMsg
             sendMutex.WaitOne();
             try
             {
-                if (mSock != null && mSock.Connected)
+                if (mSock != null)
                 {
                     mSock.Close();
                 }

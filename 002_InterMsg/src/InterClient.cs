@@ -744,7 +744,7 @@ namespace InterMsg
                 // empty parts dropped, and iValue. If either list is shorter, the index throws.
                 for (int j = 0; j < (int) param["size"]; j++)
                 {
-                    
+                    isPres = false;
 
                     // An unknown key keeps the previous name, because name is declared outside the
                     // loops.
@@ -815,9 +815,7 @@ namespace InterMsg
                                 name = PromptString.cItemTipLuck;
                                 break;
                             }
-                        // isPres is set here but never cleared in this method. Once a percentage
-                        // key is seen, every later attribute in the same tooltip is formatted as a
-                        // percentage.
+                        // isPres is set here for a percentage key and cleared for each attribute.
                         case "cr":
                             {
                                 name = PromptString.cItemCriteRate;

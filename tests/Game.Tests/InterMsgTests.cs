@@ -37,6 +37,13 @@ namespace Game.Tests
             Assert.Equal(Span("i_need_fail", "需要等级:40"), tip["Need"]);
             Assert.Equal("基础属性<br>物攻:" + Span("i_value_base", "2-5") + "<br>生命:" + Span("i_value_base", "10"), tip["Attribute"]);
             Assert.Equal("铁套<br>" + Span("i_gray", "(2件) 物攻 +3"), tip["Suit"]);
+            // A percentage bonus (tenths) does not turn the plain one after it into a percentage.
+            var bonus = ((List<Dictionary<string, object>>)((Dictionary<string, object>)client.mSuitSetDesp[5])["paramlist"])[0];
+            bonus["size"] = 2;
+            bonus["strAttribs"] = "cr:dc";
+            bonus["iValue"] = new List<int> { 25, 3 };
+            Assert.Equal("铁套<br>" + Span("i_gray", "(2件) 暴击率 +2%") + "<br>" + Span("i_gray", "(2件) 物攻 +3"),
+                client.ItemTip(null, helm, null, null, false, false, false)["Suit"]);
 
             helm.mComatEffectiveness = 50;
             Assert.Equal("战斗力:50", client.ItemTip(null, helm, null, null, false, false, false)["Power"]);
@@ -70,6 +77,8 @@ namespace Game.Tests
             client.mStrongData.AddRange(new[] { 500, 1000 });
             tip = client.ItemTip(item, helm, null, null, false, false, true);
             Assert.Equal("物攻:" + Span("i_value_strong", "1-1") + "<br>生命:" + Span("i_value_strong", "1") + "<br>[f29e0e]全身+7加成10%属性已激活[-]", tip["Strong"]);
+            // A target no longer in the map wears nothing: the next tier is +6.
+            Assert.EndsWith("<br>[666666]全身+6加成5%属性未激活[-]", client.ItemTip(item, helm, null, null, false, false, true, 12345)["Strong"]);
         }
 
         [Fact]
