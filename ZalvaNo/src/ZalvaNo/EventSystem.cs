@@ -49,7 +49,7 @@ namespace ZalvaNo
                 }
                 else
                 {
-                    eventDictionary[eventId] = (Action)Delegate.Combine(d, action);
+                    eventDictionary[eventId] = Delegate.Combine(d, action);
                 }
             }
         }
@@ -69,7 +69,7 @@ namespace ZalvaNo
                 }
                 else
                 {
-                    eventDictionary[eventId] = Delegate.Combine((Action<T>)d, action);
+                    eventDictionary[eventId] = Delegate.Combine(d, action);
                 }
             }
         }
@@ -89,7 +89,7 @@ namespace ZalvaNo
                 }
                 else
                 {
-                    eventDictionary[eventId] = Delegate.Combine((Action<T1, T2>)d, action);
+                    eventDictionary[eventId] = Delegate.Combine(d, action);
                 }
             }
         }

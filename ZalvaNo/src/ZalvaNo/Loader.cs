@@ -86,7 +86,6 @@ namespace ZalvaNo
             // A cached entry is used right away; with a different type, no callback is invoked.
             if (mManageDict.TryGetValue(url, out manageInfo))
             {
-                LoadCallback callback = info.Callback;
                 if (manageInfo.type == info.Type)
                 {
                     Debug.LogFormat("Loader out -> {0}",info.Url);
@@ -169,7 +168,7 @@ namespace ZalvaNo
                     var assetBundleRequest = AssetBundle.LoadFromMemoryAsync(theBytes);
                     yield return assetBundleRequest;
 
-                    AssetBundle assetBundle = (assetBundleRequest as AssetBundleCreateRequest).assetBundle;
+                    AssetBundle assetBundle = assetBundleRequest.assetBundle;
                     assetBundleRequest = null;
                     if (info.Type == WWWEnum.ASSETBUNDLE)
                     {
@@ -413,7 +412,6 @@ namespace ZalvaNo
                     ManageInfo manageInfo;
                     if (mManageDict.TryGetValue(url, out manageInfo))
                     {
-                        LoadCallback callback = info.Callback;
                         if (manageInfo.type == info.Type)
                         {
                             InvokeCallback(info.Callback, manageInfo.data, info.Param);
@@ -511,7 +509,7 @@ namespace ZalvaNo
                             // from the plain data.
                             yield return assetBundleRequest;
 
-                            AssetBundle assetBundle = (assetBundleRequest as AssetBundleCreateRequest).assetBundle;
+                            AssetBundle assetBundle = assetBundleRequest.assetBundle;
                             assetBundleRequest = null;
                             if (info.Type == WWWEnum.ASSETBUNDLE)
                             {
@@ -694,7 +692,7 @@ namespace ZalvaNo
             {
                 LoadInfoQueue queue = new LoadInfoQueue();
                 mLoadQueues[category] = queue;
-                Coroutine coroutine = StartCoroutine(RoutineUpdate(category));    
+                StartCoroutine(RoutineUpdate(category));    
             }
             catch (Exception)
             {
