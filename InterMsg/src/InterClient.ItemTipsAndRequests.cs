@@ -8,8 +8,8 @@ namespace InterMsg
     {
         private String make_equipment_tips(InterItem item, InterItemDef item_define, int targetID)
         {
-            String text = "";
-            String text2 = "";
+            String line = "";
+            String tip = "";
 
             int upCount = 0;
             InterGhost ghost = null;
@@ -34,7 +34,7 @@ namespace InterMsg
                     // If the target is not in the map, upCount stays 0 and itemlist stays empty.
                     if (mMap.mMiniGhosts.ContainsKey((uint)targetID))
                     {
-                        ghost = (InterGhost)mMap.mMiniGhosts[(uint)targetID];
+                        ghost = mMap.mMiniGhosts[(uint)targetID];
                         upCount = ghost.mUpgradeCount;
                         itemlist = ghost.mInfoItems;
                     }
@@ -46,91 +46,91 @@ namespace InterMsg
             float percent = GetCompleteUpgradePercent(upCount);
 
             //守护
-            text = tip_make_equipment_base_base(PromptString.cItemTipDC, 
+            line = tip_make_equipment_base_base(PromptString.cItemTipDC, 
                 item.mStrongDc, make_equipment_add(item_define.mDC, percent), item.mStrongDcMax, make_equipment_add(item_define.mDCMax, percent), PromptString.cColorStrongAndGem);
             // Empty stat lines are skipped. "<br>" is inserted only between two non-empty lines,
             // so the result never starts with a break.
-            if (text.Length > 0)
+            if (line.Length > 0)
             {
-                if (text2.Length > 0)
+                if (tip.Length > 0)
                 {
-                    text2 = text2 + "<br>";
+                    tip = tip + "<br>";
                 }
-                text2 = text2 + text;
+                tip = tip + line;
             }
             //魔防
-            text = tip_make_equipment_base_base(PromptString.cItemTipMC,
+            line = tip_make_equipment_base_base(PromptString.cItemTipMC,
                 item.mStrongMc, make_equipment_add(item_define.mMC, percent), item.mStrongMcMax, make_equipment_add(item_define.mMCMax, percent), PromptString.cColorStrongAndGem);
-            if (text.Length > 0)
+            if (line.Length > 0)
             {
-                if (text2.Length > 0)
+                if (tip.Length > 0)
                 {
-                    text2 = text2 + "<br>";
+                    tip = tip + "<br>";
                 }
-                text2 = text2 + text;
+                tip = tip + line;
             }
             //道术
-            text = tip_make_equipment_base_base(PromptString.cItemTipSC,
+            line = tip_make_equipment_base_base(PromptString.cItemTipSC,
                 item.mStrongSc, make_equipment_add(item_define.mSC, percent), item.mStrongScMax, make_equipment_add(item_define.mSCMax, percent), PromptString.cColorStrongAndGem);
-            if (text.Length > 0)
+            if (line.Length > 0)
             {
-                if (text2.Length > 0)
+                if (tip.Length > 0)
                 {
-                    text2 = text2 + "<br>";
+                    tip = tip + "<br>";
                 }
-                text2 = text2 + text;
+                tip = tip + line;
             }
             //生命
-            text = tip_make_equipment_base_adv(PromptString.cColorStrongAndGem, PromptString.cItemTipMaxHp, item.mStrongHp, make_equipment_add(item_define.mMaxHp, percent), "", 0, 0);
-            if (text.Length > 0)
+            line = tip_make_equipment_base_adv(PromptString.cColorStrongAndGem, PromptString.cItemTipMaxHp, item.mStrongHp, make_equipment_add(item_define.mMaxHp, percent), "", 0, 0);
+            if (line.Length > 0)
             {
-                if (text2.Length > 0)
+                if (tip.Length > 0)
                 {
-                    text2 = text2 + "<br>";
+                    tip = tip + "<br>";
                 }
-                text2 = text2 + text;
+                tip = tip + line;
             }
             //魔法
-            text = tip_make_equipment_base_adv(PromptString.cColorStrongAndGem, PromptString.cItemTipMaxMp, item.mStrongMp, make_equipment_add(item_define.mMaxMp, percent), "", 0, 0);
-            if (text.Length > 0)
+            line = tip_make_equipment_base_adv(PromptString.cColorStrongAndGem, PromptString.cItemTipMaxMp, item.mStrongMp, make_equipment_add(item_define.mMaxMp, percent), "", 0, 0);
+            if (line.Length > 0)
             {
-                if (text2.Length > 0)
+                if (tip.Length > 0)
                 {
-                    text2 = text2 + "<br>";
+                    tip = tip + "<br>";
                 }
-                text2 = text2 + text;
+                tip = tip + line;
             }
             //防御
-            text = tip_make_equipment_base_base(PromptString.cItemTipAC,
+            line = tip_make_equipment_base_base(PromptString.cItemTipAC,
                 item.mStrongAc, make_equipment_add(item_define.mAC, percent), item.mStrongAcMax, make_equipment_add(item_define.mACMax, percent), PromptString.cColorStrongAndGem);
-            if (text.Length > 0)
+            if (line.Length > 0)
             {
-                if (text2.Length > 0)
+                if (tip.Length > 0)
                 {
-                    text2 = text2 + "<br>";
+                    tip = tip + "<br>";
                 }
-                text2 = text2 + text;
+                tip = tip + line;
             }
             //魔御
-            text = tip_make_equipment_base_base(PromptString.cItemTipMAC,
+            line = tip_make_equipment_base_base(PromptString.cItemTipMAC,
                 item.mStrongMac, make_equipment_add(item_define.mMAC, percent), item.mStrongMacMax, make_equipment_add(item_define.mMACMax, percent), PromptString.cColorStrongAndGem);
-            if (text.Length > 0)
+            if (line.Length > 0)
             {
-                if (text2.Length > 0)
+                if (tip.Length > 0)
                 {
-                    text2 = text2 + "<br>";
+                    tip = tip + "<br>";
                 }
-                text2 = text2 + text;
+                tip = tip + line;
             }
 
             //升级加成属性
             if (upCount >= 6)
-                text2 = text2 + "<br>[f29e0e]全身+" + upCount + "加成" + percent * 100.0f + "%属性已激活[-]";
+                tip = tip + "<br>[f29e0e]全身+" + upCount + "加成" + percent * 100.0f + "%属性已激活[-]";
             else
             {
                 //身上除去武器，腰带的其它装备
                 if (item.mPosition >= 0 || InterItemDef.IsYuanShenEquip(item.mTypeID) || InterItemDef.IsMountEquip(item.mTypeID))
-                    return text2;
+                    return tip;
                 else
                 {
                     Dictionary<int, int> countList = new Dictionary<int, int>();
@@ -189,13 +189,13 @@ namespace InterMsg
                     // currently has.
                     percent = GetCompleteUpgradePercent(maxCount);
 
-                    text2 = text2 + "<br>[666666]全身+" + maxCount + "加成" + percent * 100.0f + "%属性未激活[-]";
+                    tip = tip + "<br>[666666]全身+" + maxCount + "加成" + percent * 100.0f + "%属性未激活[-]";
                 }
  
             }
 
 
-            return text2;
+            return tip;
         }
 
         /// <summary>
@@ -203,10 +203,10 @@ namespace InterMsg
         /// a small stat still shows a bonus. Anything else is truncated toward zero. For example, 3
         /// * 0.2 = 0.6 gives 1, and 7 * 0.5 = 3.5 gives 3.
         /// </summary>
-        private int make_equipment_add(int define, float flag)
+        private int make_equipment_add(int define, float percent)
         {
             int result = 0;
-            float temp = define * flag;
+            float temp = define * percent;
             if (temp < 1 && temp > 0)
                 result = (int)System.Math.Ceiling(temp);
             else
@@ -224,110 +224,110 @@ namespace InterMsg
         private Dictionary<String, String> ItemTipGem(InterItemDef item_define, bool sell_price)
         {
             Dictionary<String, String> nameDic = new Dictionary<string, string>();
-            string text = "";
-            string text2 = "";
+            string entry = "";
+            string part = "";
 
-            text += item_define.mName;
+            entry += item_define.mName;
             // Qualities 1 to 5 wrap the name in a colour tag. Any other quality leaves the name
             // uncoloured.
             switch (item_define.mQuality)
             {
                 case 1:
                     {
-                        text = "[00b1ff]" + text + "[-]";
+                        entry = "[00b1ff]" + entry + "[-]";
                         break;
                     }
                 case 2:
                     {
-                        text = "[f100ff]" + text + "[-]";
+                        entry = "[f100ff]" + entry + "[-]";
                         break;
                     }
                 case 3:
                     {
-                        text = "[fffa00]" + text + "[-]";
+                        entry = "[fffa00]" + entry + "[-]";
                         break;
                     }
                 case 4:
                     {
-                        text = "[ff8400]" + text + "[-]";
+                        entry = "[ff8400]" + entry + "[-]";
                         break;
                     }
                 case 5:
                     {
-                        text = "[ff0000]" + text + "[-]";
+                        entry = "[ff0000]" + entry + "[-]";
                         break;
                     }
             }
-            nameDic.Add("Name", text);
-            text = "";
-            text2 = tip_make_need(null, item_define, true);
-            if (text2.Length > 0)
+            nameDic.Add("Name", entry);
+            entry = "";
+            part = tip_make_need(null, item_define, true);
+            if (part.Length > 0)
             {
-                text = text + text2;
+                entry = entry + part;
             }
-            nameDic.Add("Need", text);
-            text = "";
-            text2 = tip_make_dissipative1(item_define);
-            if (text2.Length > 0)
+            nameDic.Add("Need", entry);
+            entry = "";
+            part = tip_make_dissipative1(item_define);
+            if (part.Length > 0)
             {
-                text = text + text2;
+                entry = entry + part;
             }
-            nameDic.Add("Dissipative", text);
-            text = "";
+            nameDic.Add("Dissipative", entry);
+            entry = "";
             if (item_define.mComatEffectiveness > 0)
             {
-                text2 = PromptString.cItemTipPower + ":" + item_define.mComatEffectiveness;
-                if (text2.Length > 0)
+                part = PromptString.cItemTipPower + ":" + item_define.mComatEffectiveness;
+                if (part.Length > 0)
                 {
-                    text = text + text2;
+                    entry = entry + part;
                 }
-                nameDic.Add("Power", text);
-                text = "";
+                nameDic.Add("Power", entry);
+                entry = "";
             }
-            text2 = make_gem_base_tip(item_define);
-            if (text2.Length > 0)
+            part = make_gem_base_tip(item_define);
+            if (part.Length > 0)
             {
-                text = text + PromptString.cTipBaseAttribute + text2;
+                entry = entry + PromptString.cTipBaseAttribute + part;
             }
-            nameDic.Add("Attribute", text);
-            text = "";
-            text2 = tip_make_equip_suit(item_define, -1);
-            if (text2.Length > 0)
+            nameDic.Add("Attribute", entry);
+            entry = "";
+            part = tip_make_equip_suit(item_define, -1);
+            if (part.Length > 0)
             {
-                text = text + text2;
+                entry = entry + part;
             }
-            nameDic.Add("Suit", text);
-            text = "";
-            text2 = tip_make_equip_ShenQi(item_define);
-            if (text2.Length > 0)
+            nameDic.Add("Suit", entry);
+            entry = "";
+            part = tip_make_equip_ShenQi(item_define);
+            if (part.Length > 0)
             {
-                text = text + text2;
+                entry = entry + part;
             }
-            nameDic.Add("ShenQi", text);
-            text = "";
+            nameDic.Add("ShenQi", entry);
+            entry = "";
             // Gem-socket info is shown only for ordinary equipment. Magic equipment, gems and
             // spirit equipment get an empty "Stone" entry.
             if ((InterItemDef.IsEquipment(item_define.mTypeID)) &&
                 (!InterItemDef.IsMagicEquipment(item_define.mTypeID)) && (!InterItemDef.IsGemStone(item_define.mTypeID))
                 && !InterItemDef.IsYuanShenEquip(item_define.mTypeID))
             {
-                text2 = tip_make_gem_star(null, item_define);
-                if (text2.Length > 0)
+                part = tip_make_gem_star(null, item_define);
+                if (part.Length > 0)
                 {
-                    text = text + PromptString.cTipGemInaly + text2;
+                    entry = entry + PromptString.cTipGemInaly + part;
                 }
             }
-            nameDic.Add("Stone", text);
+            nameDic.Add("Stone", entry);
 
-            text = "";
-            text2 = tip_make_desp(item_define);
-            if (text2.Length > 0)
+            entry = "";
+            part = tip_make_desp(item_define);
+            if (part.Length > 0)
             {
-                text = text + PromptString.cTipItemDescription + text2 + "  ";
+                entry = entry + PromptString.cTipItemDescription + part + "  ";
             }
             // "Desp" always ends with a line break, even when there is no description.
-            text = text + "<br>";
-            nameDic.Add("Desp", text);
+            entry = entry + "<br>";
+            nameDic.Add("Desp", entry);
 
             return nameDic;
         }
@@ -338,163 +338,163 @@ namespace InterMsg
         /// </summary>
         private string make_gem_base_tip(InterItemDef item_define)
         {
-            string text = "";
-            string text2 = "";
+            string line = "";
+            string tip = "";
             //1.装备基本属性
             if ((InterItemDef.IsEquipment(item_define.mTypeID) || InterItemDef.Isshenqi(item_define.mTypeID)) && (!InterItemDef.IsMagicEquipment(item_define.mTypeID)))
             {
                 //守护
-                text = tip_make_equip_base_base(PromptString.cItemTipDC, item_define.mDC, 0, item_define.mDCMax, 0, 0, PromptString.cColorValueBaseNew);
-                if (text.Length > 0)
+                line = tip_make_equip_base_base(PromptString.cItemTipDC, item_define.mDC, 0, item_define.mDCMax, 0, 0, PromptString.cColorValueBaseNew);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //魔防
-                text = tip_make_equip_base_base(PromptString.cItemTipMC, item_define.mMC, 0, item_define.mMCMax, 0, 0, PromptString.cColorValueBaseNew);
-                if (text.Length > 0)
+                line = tip_make_equip_base_base(PromptString.cItemTipMC, item_define.mMC, 0, item_define.mMCMax, 0, 0, PromptString.cColorValueBaseNew);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //道术
-                text = tip_make_equip_base_base(PromptString.cItemTipSC, item_define.mSC, 0, item_define.mSCMax, 0, 0, PromptString.cColorValueBaseNew);
-                if (text.Length > 0)
+                line = tip_make_equip_base_base(PromptString.cItemTipSC, item_define.mSC, 0, item_define.mSCMax, 0, 0, PromptString.cColorValueBaseNew);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //生命
-                text = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxHp, item_define.mMaxHp, 0, "", 0, 0);
-                if (text.Length > 0)
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxHp, item_define.mMaxHp, 0, "", 0, 0);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //魔法
-                text = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxMp, item_define.mMaxMp, 0, "", 0, 0);
-                if (text.Length > 0)
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxMp, item_define.mMaxMp, 0, "", 0, 0);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //防御
-                text = tip_make_equip_base_base(PromptString.cItemTipAC, item_define.mAC, 0, item_define.mACMax, 0, 0, PromptString.cColorValueBaseNew);
-                if (text.Length > 0)
+                line = tip_make_equip_base_base(PromptString.cItemTipAC, item_define.mAC, 0, item_define.mACMax, 0, 0, PromptString.cColorValueBaseNew);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //魔御
-                text = tip_make_equip_base_base(PromptString.cItemTipMAC, item_define.mMAC, 0, item_define.mMACMax, 0, 0, PromptString.cColorValueBaseNew);
-                if (text.Length > 0)
+                line = tip_make_equip_base_base(PromptString.cItemTipMAC, item_define.mMAC, 0, item_define.mMACMax, 0, 0, PromptString.cColorValueBaseNew);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //准确
-                text = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipAcc, item_define.mAccuracy, 0, "", 0, 0);
-                if (text.Length > 0)
+                line = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipAcc, item_define.mAccuracy, 0, "", 0, 0);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //敏捷
-                text = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipDodge, item_define.mDodge, 0, "", 0, 0);
-                if (text.Length > 0)
+                line = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipDodge, item_define.mDodge, 0, "", 0, 0);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //暴击率
-                text = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemCriteRate, item_define.mCritRate, 0, "", 0, 0);
-                if (text.Length > 0)
+                line = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemCriteRate, item_define.mCritRate, 0, "", 0, 0);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //魔法躲避
-                text = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMDodge, ((item_define.mAntiMagic / mMaxMagicAnti) * 100), 0, "%", 0, 0);
-                if (text.Length > 0)
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMDodge, ((item_define.mAntiMagic / mMaxMagicAnti) * 100), 0, "%", 0, 0);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //毒躲
-                text = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionDodge, item_define.mAntiPoison * 10, 0, "%", 0, 0);
-                if (text.Length > 0)
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionDodge, item_define.mAntiPoison * 10, 0, "%", 0, 0);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //生命恢复
-                text = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipHpRecover, item_define.mHpRecover, 0, "%", 0, 0);
-                if (text.Length > 0)
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipHpRecover, item_define.mHpRecover, 0, "%", 0, 0);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //魔法恢复
-                text = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMPRecover, item_define.mMpRecover, 0, "%", 0, 0);
-                if (text.Length > 0)
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMPRecover, item_define.mMpRecover, 0, "%", 0, 0);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
                 //减毒
-                text = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionRecover, item_define.mPoisonRecover, 0, "%", 0, 0);
-                if (text.Length > 0)
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionRecover, item_define.mPoisonRecover, 0, "%", 0, 0);
+                if (line.Length > 0)
                 {
-                    if (text2.Length > 0)
+                    if (tip.Length > 0)
                     {
-                        text2 = text2 + "<br>";
+                        tip = tip + "<br>";
                     }
-                    text2 = text2 + text;
+                    tip = tip + line;
                 }
             }
-            return text2;
+            return tip;
         }
         /// <summary>
         /// 装备、项链、戒指、手镯、装饰品的Tip
@@ -805,7 +805,7 @@ namespace InterMsg
             {
                 // AsyncState must be the sending Socket, passed when the send began.
                 Socket socketSend = (Socket)asyncSend.AsyncState;
-                int result = socketSend.EndSend(asyncSend);
+                socketSend.EndSend(asyncSend);
             }
             catch (Exception  )
             {

@@ -17,7 +17,7 @@ namespace InterMsg
         {
             // The result is empty when every helper returns empty for this item.
             string desp = "";
-            string temp = "";
+            string line = "";
             // The *Temp values and the m*Adj values hold at most one wash-pray bonus, because the
             // switch below assigns exactly one of them. All others stay 0. For example, flag 3
             // with an add of 5 sets only mAddMCAdj to 5.
@@ -136,37 +136,37 @@ namespace InterMsg
                 // The range line takes the base min plus the wash bonus, and the max plus the
                 // item's own adds, upgrades and the equip plus attribute. Only the compared item's
                 // max is passed for comparison.
-                temp = tip_make_equip_contrastColor(PromptString.cItemTipDC, item_define.mDC, AddDCTemp, item_define.mDCMax,
+                line = tip_make_equip_contrastColor(PromptString.cItemTipDC, item_define.mDC, AddDCTemp, item_define.mDCMax,
                         item.mAddDC + mAddDCAdj, item.mUpdDC + get_equip_plus_attr(item, item_define, "mDCMax"), item_define_contrast.mDCMax, PromptString.cColorValueBaseNew);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_contrastColor(PromptString.cItemTipMC, item_define.mMC, AddMCTemp, item_define.mMCMax,
+                line = tip_make_equip_contrastColor(PromptString.cItemTipMC, item_define.mMC, AddMCTemp, item_define.mMCMax,
                         item.mAddMC + mAddMCAdj, item.mUpdMC + get_equip_plus_attr(item, item_define, "mMCMax"), item_define_contrast.mMCMax, PromptString.cColorValueBaseNew);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_contrastColor(PromptString.cItemTipSC, item_define.mSC, AddSCTemp, item_define.mSCMax,
+                line = tip_make_equip_contrastColor(PromptString.cItemTipSC, item_define.mSC, AddSCTemp, item_define.mSCMax,
                         item.mAddSC + mAddSCAdj, item.mUpdSC + get_equip_plus_attr(item, item_define, "mSCMax"), item_define_contrast.mSCMax, PromptString.cColorValueBaseNew);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
                 // Luck appears only for ordinary equipment. Magic equipment, gem stones and
@@ -184,195 +184,195 @@ namespace InterMsg
                     int LuckTemp_Ichange = item_define_contrast.mLuck + item_Icontrast.mLuck - item_define_contrast.mCurse;
                     if (LuckTemp > 0)
                     {
-                        temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueAdv, PromptString.cItemTipLuck, LuckTemp, 0, LuckTemp_Ichange, "",
+                        line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueAdv, PromptString.cItemTipLuck, LuckTemp, 0, LuckTemp_Ichange, "",
                                 get_equip_plus_attr(item, item_define, "mLuck"), 0);
-                        if (temp.Length > 0)
+                        if (line.Length > 0)
                         {
                             if (desp.Length > 0)
                             {
                                 desp += "<br>";
                             }
-                            desp += temp;
+                            desp += line;
                         }
                     }
                     else if (LuckTemp < 0)
                     {
-                        temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueAdv, PromptString.cItemTipUnluck, -LuckTemp, 0, -LuckTemp_Ichange, "",
+                        line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueAdv, PromptString.cItemTipUnluck, -LuckTemp, 0, -LuckTemp_Ichange, "",
                                 get_equip_plus_attr(item, item_define, "mLuck"), 0);
-                        if (temp.Length > 0)
+                        if (line.Length > 0)
                         {
                             if (desp.Length > 0)
                             {
                                 desp += "<br>";
                             }
-                            desp += temp;
+                            desp += line;
                         }
                     }
                 }
 
                 // Flat max HP: the defined value, the item's own addition, and the wash bonus
                 // passed as the last argument.
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxHp, item_define.mMaxHp, item.mAddHp, item_define_contrast.mMaxHp, "",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxHp, item_define.mMaxHp, item.mAddHp, item_define_contrast.mMaxHp, "",
                         get_equip_plus_attr(item, item_define, "MaxHP"), MaxHpTemp);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxMp, item_define.mMaxMp, item.mAddMp, item_define_contrast.mMaxMp, "",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxMp, item_define.mMaxMp, item.mAddMp, item_define_contrast.mMaxMp, "",
                         get_equip_plus_attr(item, item_define, "MaxMP"), MaxMpTemp);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
                 // The percentage HP bonus reuses the max HP label. Only the "%" suffix tells it
                 // apart from the flat line above.
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxHp, item_define.mMaxHpPres, 0, item_define_contrast.mMaxHpPres, "%",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxHp, item_define.mMaxHpPres, 0, item_define_contrast.mMaxHpPres, "%",
                         get_equip_plus_attr(item, item_define, "MaxHPPres"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxMp, item_define.mMaxMpPres, 0, item_define_contrast.mMaxMpPres, "%",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxMp, item_define.mMaxMpPres, 0, item_define_contrast.mMaxMpPres, "%",
                         get_equip_plus_attr(item, item_define, "MaxMPPres"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
-                temp = tip_make_equip_contrastColor(PromptString.cItemTipAC, item_define.mAC, ACTemp, item_define.mACMax,
+                line = tip_make_equip_contrastColor(PromptString.cItemTipAC, item_define.mAC, ACTemp, item_define.mACMax,
                         item.mAddAC + mAddACAdj, item.mUpdAC + get_equip_plus_attr(item, item_define, "mACMax"), item_define_contrast.mACMax, PromptString.cColorValueBaseNew);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_contrastColor(PromptString.cItemTipMAC, item_define.mMAC, MACTemp, item_define.mMACMax,
+                line = tip_make_equip_contrastColor(PromptString.cItemTipMAC, item_define.mMAC, MACTemp, item_define.mMACMax,
                         item.mAddMAC + mAddMACAdj, item.mUpdMAC + get_equip_plus_attr(item, item_define, "mMACMax"), item_define_contrast.mMACMax, PromptString.cColorValueBaseNew);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
                 // Accuracy and dodge add the item's own mP* part to the defined value. The
                 // compared side adds the compared item's part in the same way.
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueAdv, PromptString.cItemTipAcc, item_define.mAccuracy + item.mPAccuracy, 0, item_define_contrast.mAccuracy + item_Icontrast.mPAccuracy, "",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueAdv, PromptString.cItemTipAcc, item_define.mAccuracy + item.mPAccuracy, 0, item_define_contrast.mAccuracy + item_Icontrast.mPAccuracy, "",
                         get_equip_plus_attr(item, item_define, "Accuracy"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueAdv, PromptString.cItemTipDodge, item_define.mDodge + item.mPDodge, 0, item_define_contrast.mDodge + item_Icontrast.mPDodge, "",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueAdv, PromptString.cItemTipDodge, item_define.mDodge + item.mPDodge, 0, item_define_contrast.mDodge + item_Icontrast.mPDodge, "",
                         get_equip_plus_attr(item, item_define, "Dodge"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
                 // Crit rate comes only from the item instance, with no plus attribute. The line is
                 // skipped when the rate is 0 or below.
                 if (item.mCritRate > 0)
                 {
-                    temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueAdv, PromptString.cItemCriteRate, item.mCritRate, 0, item_Icontrast.mCritRate, "",
+                    line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueAdv, PromptString.cItemCriteRate, item.mCritRate, 0, item_Icontrast.mCritRate, "",
                             0, 0);
-                    if (temp.Length > 0)
+                    if (line.Length > 0)
                     {
                         if (desp.Length > 0)
                         {
                             desp += "<br>";
                         }
-                        desp += temp;
+                        desp += line;
                     }
                 }
                 // Anti-magic is shown as a share of mMaxMagicAnti scaled to percent. The division
                 // is done before the multiplication by 100.
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMDodge, item_define.mAntiMagic / mMaxMagicAnti * 100, 0, item_define_contrast.mAntiMagic / mMaxMagicAnti * 100, "%",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMDodge, item_define.mAntiMagic / mMaxMagicAnti * 100, 0, item_define_contrast.mAntiMagic / mMaxMagicAnti * 100, "%",
                         get_equip_plus_attr(item, item_define, "AntiMagic") / mMaxMagicAnti * 100, 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
                 // Anti-poison is shown as its stored value times 10 with a "%" sign. For example,
                 // 3 is shown as 30%.
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionDodge, item_define.mAntiPoison * 10, 0, item_define_contrast.mAntiPoison * 10, "%",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionDodge, item_define.mAntiPoison * 10, 0, item_define_contrast.mAntiPoison * 10, "%",
                         get_equip_plus_attr(item, item_define, "AntiPosion") * 10, 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipHpRecover, item_define.mHpRecover, 0, item_define_contrast.mHpRecover, "%",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipHpRecover, item_define.mHpRecover, 0, item_define_contrast.mHpRecover, "%",
                         get_equip_plus_attr(item, item_define, "HpRecover"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMPRecover, item_define.mMpRecover, 0, item_define_contrast.mMpRecover, "%",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipMPRecover, item_define.mMpRecover, 0, item_define_contrast.mMpRecover, "%",
                         get_equip_plus_attr(item, item_define, "MpRecover"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
-                temp = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionRecover, item_define.mPoisonRecover, 0, item_define_contrast.mPoisonRecover, "%",
+                line = tip_make_equip_base_adv_contrastColor(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionRecover, item_define.mPoisonRecover, 0, item_define_contrast.mPoisonRecover, "%",
                         get_equip_plus_attr(item, item_define, "PosionRecover"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
             }
@@ -380,37 +380,37 @@ namespace InterMsg
             {
                 // Plain branch. It shows the same stats as the contrast branch, with no compared
                 // values.
-                temp = tip_make_equip_base_base(PromptString.cItemTipDC, item_define.mDC, AddDCTemp, item_define.mDCMax,
+                line = tip_make_equip_base_base(PromptString.cItemTipDC, item_define.mDC, AddDCTemp, item_define.mDCMax,
                         item.mAddDC + mAddDCAdj, item.mUpdDC + get_equip_plus_attr(item, item_define, "mDCMax"), PromptString.cColorValueBaseNew);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_base(PromptString.cItemTipMC, item_define.mMC, AddMCTemp, item_define.mMCMax,
+                line = tip_make_equip_base_base(PromptString.cItemTipMC, item_define.mMC, AddMCTemp, item_define.mMCMax,
                         item.mAddMC + mAddMCAdj, item.mUpdMC + get_equip_plus_attr(item, item_define, "mMCMax"), PromptString.cColorValueBaseNew);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_base(PromptString.cItemTipSC, item_define.mSC, AddSCTemp, item_define.mSCMax,
+                line = tip_make_equip_base_base(PromptString.cItemTipSC, item_define.mSC, AddSCTemp, item_define.mSCMax,
                         item.mAddSC + mAddSCAdj, item.mUpdSC + get_equip_plus_attr(item, item_define, "mSCMax"), PromptString.cColorValueBaseNew);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
                 if (InterItemDef.IsEquipment(item.mTypeID) && !InterItemDef.IsMagicEquipment(item.mTypeID)
@@ -419,186 +419,186 @@ namespace InterMsg
                     LuckTemp = item_define.mLuck + item.mLuck - item_define.mCurse;
                     if (LuckTemp > 0)
                     {
-                        temp = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipLuck, LuckTemp, 0, "",
+                        line = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipLuck, LuckTemp, 0, "",
                                 get_equip_plus_attr(item, item_define, "mLuck"), 0);
-                        if (temp.Length > 0)
+                        if (line.Length > 0)
                         {
                             if (desp.Length > 0)
                             {
                                 desp += "<br>";
                             }
-                            desp += temp;
+                            desp += line;
                         }
                     }
                     else if (LuckTemp < 0)
                     {
-                        temp = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipUnluck, -LuckTemp, 0, "",
+                        line = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipUnluck, -LuckTemp, 0, "",
                                 get_equip_plus_attr(item, item_define, "mLuck"), 0);
-                        if (temp.Length > 0)
+                        if (line.Length > 0)
                         {
                             if (desp.Length > 0)
                             {
                                 desp += "<br>";
                             }
-                            desp += temp;
+                            desp += line;
                         }
                     }
                 }
 
-                temp = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxHp, item_define.mMaxHp, item.mAddHp, "",
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxHp, item_define.mMaxHp, item.mAddHp, "",
                         get_equip_plus_attr(item, item_define, "MaxHP"), MaxHpTemp);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxMp, item_define.mMaxMp, item.mAddMp, "",
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxMp, item_define.mMaxMp, item.mAddMp, "",
                         get_equip_plus_attr(item, item_define, "MaxMP"), MaxMpTemp);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxHp, item_define.mMaxHpPres, 0, "%",
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxHp, item_define.mMaxHpPres, 0, "%",
                         get_equip_plus_attr(item, item_define, "MaxHPPres"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
-                temp = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxMp, item_define.mMaxMpPres, 0, "%",
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMaxMp, item_define.mMaxMpPres, 0, "%",
                         get_equip_plus_attr(item, item_define, "MaxMPPres"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
 
-                temp = tip_make_equip_base_base(PromptString.cItemTipAC, item_define.mAC, ACTemp, item_define.mACMax,
+                line = tip_make_equip_base_base(PromptString.cItemTipAC, item_define.mAC, ACTemp, item_define.mACMax,
                         item.mAddAC + mAddACAdj, item.mUpdAC + get_equip_plus_attr(item, item_define, "mACMax"), PromptString.cColorValueBaseNew);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_base(PromptString.cItemTipMAC, item_define.mMAC, MACTemp, item_define.mMACMax,
+                line = tip_make_equip_base_base(PromptString.cItemTipMAC, item_define.mMAC, MACTemp, item_define.mMACMax,
                         item.mAddMAC + mAddMACAdj, item.mUpdMAC + get_equip_plus_attr(item, item_define, "mMACMax"), PromptString.cColorValueBaseNew);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipAcc, item_define.mAccuracy + item.mPAccuracy, 0, "",
+                line = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipAcc, item_define.mAccuracy + item.mPAccuracy, 0, "",
                         get_equip_plus_attr(item, item_define, "Accuracy"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipDodge, item_define.mDodge + item.mPDodge, 0, "",
+                line = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemTipDodge, item_define.mDodge + item.mPDodge, 0, "",
                         get_equip_plus_attr(item, item_define, "Dodge"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
                 if (item.mCritRate > 0)
                 {
-                    temp = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemCriteRate, item.mCritRate, 0, "",
+                    line = tip_make_equip_base_adv(PromptString.cColorValueAdv, PromptString.cItemCriteRate, item.mCritRate, 0, "",
                             0, 0);
-                    if (temp.Length > 0)
+                    if (line.Length > 0)
                     {
                         if (desp.Length > 0)
                         {
                             desp += "<br>";
                         }
-                        desp += temp;
+                        desp += line;
                     }
                 }
 
-                temp = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMDodge, item_define.mAntiMagic / mMaxMagicAnti * 100, 0,"%",
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMDodge, item_define.mAntiMagic / mMaxMagicAnti * 100, 0,"%",
                         get_equip_plus_attr(item, item_define, "AntiMagic") / mMaxMagicAnti * 100, 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionDodge, item_define.mAntiPoison * 10, 0, "%",
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionDodge, item_define.mAntiPoison * 10, 0, "%",
                         get_equip_plus_attr(item, item_define, "AntiPosion") * 10, 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipHpRecover, item_define.mHpRecover, 0, "%",
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipHpRecover, item_define.mHpRecover, 0, "%",
                         get_equip_plus_attr(item, item_define, "HpRecover"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
-                temp = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMPRecover, item_define.mMpRecover, 0, "%",
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipMPRecover, item_define.mMpRecover, 0, "%",
                         get_equip_plus_attr(item, item_define, "MpRecover"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
-                temp = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionRecover, item_define.mPoisonRecover, 0, "%",
+                line = tip_make_equip_base_adv(PromptString.cColorValueBaseNew, PromptString.cItemTipPosionRecover, item_define.mPoisonRecover, 0, "%",
                         get_equip_plus_attr(item, item_define, "PosionRecover"), 0);
-                if (temp.Length > 0)
+                if (line.Length > 0)
                 {
                     if (desp.Length > 0)
                     {
                         desp += "<br>";
                     }
-                    desp += temp;
+                    desp += line;
                 }
 
             }
@@ -611,10 +611,10 @@ namespace InterMsg
         /// </summary>
         private string tip_make_equip_ShenQi(InterItemDef item_define)
         {
-            string temp = "";
+            string desp = "";
             if (item_define.mDesp2 != null && item_define.mDesp2.Length > 0)
-                temp = item_define.mDesp2;
-            return temp;
+                desp = item_define.mDesp2;
+            return desp;
         }
 
         /// <summary>
@@ -651,14 +651,14 @@ namespace InterMsg
             // The set entry is expected to hold "name", "iAllSetNum", "equipSize", "equipIDList",
             // "iSize" and "paramlist" with the types cast below. A value of a different type
             // throws on the cast.
-            suitSet = (Dictionary<string, object>) mSuitSetDesp[suitSetTypeID];
+            suitSet = mSuitSetDesp[suitSetTypeID];
             // Stays -1 only if neither branch runs. -1 matches neither 200 nor 201 in
             // CheckIsSexCloth.
-            int magicGender = -1;
+            int targetGender = -1;
 
             if (targetId == mMainCharacter.mID || targetId == -1)
             {
-                magicGender = mMainCharacter.mGhostGender;
+                targetGender = mMainCharacter.mGhostGender;
                 // Counts worn pieces whose definition has the same SubType as this item. Each slot
                 // counts once, so the count never exceeds the number of slots in the list.
                 for (int i = 0; i < dressedEquipmentTypeIDs.Length; i++)
@@ -675,7 +675,7 @@ namespace InterMsg
                 // An unknown target produces no set text at all, not even the set name.
                 if (mMap.mMiniGhosts.ContainsKey((uint)targetId) == false)
                     return desp;
-                magicGender = mMap.mMiniGhosts[(uint) targetId].mGhostGender;
+                targetGender = mMap.mMiniGhosts[(uint) targetId].mGhostGender;
 
                 for (int i = 0; i < dressedEquipmentTypeIDs.Length; i++)
                 {
@@ -707,14 +707,14 @@ namespace InterMsg
             int equipSize = (int) suitSet["equipSize"];
             List<int> equipIDList = (List<int>) suitSet["equipIDList"];
         
-            // Only fashion sets list their pieces. Gendered pieces that do not match magicGender
+            // Only fashion sets list their pieces. Gendered pieces that do not match targetGender
             // are left out.
             if (InterItemDef.IsfashionCloth(itemDef.mTypeID)    ||
                 InterItemDef.IsfashionWeapon(itemDef.mTypeID)   )
             {
                 foreach (int equipTypeId in equipIDList)
                 {
-                    desp += build_suit_equip_item(targetId, equipTypeId, magicGender);    
+                    desp += build_suit_equip_item(targetId, equipTypeId, targetGender);    
                 }
             }
 
