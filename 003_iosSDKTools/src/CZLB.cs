@@ -65,7 +65,7 @@ public class CZLB : MonoBehaviour {
 			if(string.IsNullOrEmpty(item[jj])) {
 				break;
 			}
-			GameObject obj = (GameObject)Instantiate(ItemPrefab);
+			GameObject obj = Instantiate(ItemPrefab);
 			obj.transform.parent = Item.transform;
 			obj.transform.localScale = Vector3.one;
 			obj.transform.localPosition = new Vector3(125 * jj,0,0);
@@ -74,19 +74,19 @@ public class CZLB : MonoBehaviour {
 			SDI.Num.text = item[jj].Split('x')[1];
 			bool found = false;
 			lock(Global.mInterClient.mItemDesp2) {
-				int temp = -1;
-				int.TryParse(item[jj].Split('x')[0],out temp);
-				obj.name = temp.ToString();
-				if(Global.mInterClient.mItemDesp2.ContainsKey(temp)) {
+				int typeId = -1;
+				int.TryParse(item[jj].Split('x')[0],out typeId);
+				obj.name = typeId.ToString();
+				if(Global.mInterClient.mItemDesp2.ContainsKey(typeId)) {
 					found = true;
-					SDI.TypeID = temp;
+					SDI.TypeID = typeId;
 					Items.Add(SDI);
-					string icon = ToolsID2String.tran(Global.mInterClient.mItemDesp2[temp].mIconID);
+					string icon = ToolsID2String.tran(Global.mInterClient.mItemDesp2[typeId].mIconID);
 					SDI.ItemEffect.atlas = _UIMsgReceive.Res_ItemEffect;
 					SDI.OpenEffect = true;
 					SDI.StartLoading = true;
 					SDI.mEffectID = Random.Range(0,4);
-					int quality = Global.mInterClient.mItemDesp2[temp].mQuality;
+					int quality = Global.mInterClient.mItemDesp2[typeId].mQuality;
 					SDI.EffectColor = EquipUtil.GetEffectColor(quality);
 					if(SDI.EffectColor.Equals(string.Empty)) {
 						SDI.OpenEffect = false;
@@ -98,9 +98,9 @@ public class CZLB : MonoBehaviour {
 					Global.netload.LoadData(iconurl,LoadDone,param,false);
 				}
 				if(!found) {
-					Global.mInterClient.GetItemDesp(temp,string.Empty);
+					Global.mInterClient.GetItemDesp(typeId,string.Empty);
 					Dictionary<string,object> mTmp = new Dictionary<string, object>();
-					mTmp.Add("typeid",temp);
+					mTmp.Add("typeid",typeId);
 					mTmp.Add("mItem",SDI);
 					StartCoroutine("UpdataInterDef",mTmp);
 				}

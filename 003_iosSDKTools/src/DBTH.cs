@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ZalvaNo;
 using InterMsg;
 public class DBTH : MonoBehaviour {
-	private const int IconTalkMsgID = 3328;
+	private const int IconTalkMsgID = EventKey.SysNotifyCallBack;
 	private const int RefreshTalkID = 1;
 	public Transform DragPanel;
 	public GameObject DragPrefab;
@@ -31,7 +31,7 @@ public class DBTH : MonoBehaviour {
 				SetRightPanel((string)objParam["msg"]);
 				break;
 			case RefreshTalkID:
-				RefreshDate((string)objParam["msg"]);
+				RefreshData((string)objParam["msg"]);
 				break;
 			}
 		}
@@ -44,7 +44,7 @@ public class DBTH : MonoBehaviour {
 			string[] drags = msg.Split(';');
 			for(int i = 0; i < drags.Length; i++) {
 				if(!string.IsNullOrEmpty(drags[i])) {
-					GameObject prefab = (GameObject)Instantiate(DragPrefab);
+					GameObject prefab = Instantiate(DragPrefab);
 					prefab.transform.parent = DragPanel;
 					prefab.transform.localScale = Vector3.one;
 					prefab.transform.localPosition = new Vector3(0,i * -130);
@@ -58,7 +58,7 @@ public class DBTH : MonoBehaviour {
 			}
 		}
 	}
-	void RefreshDate(string msg)
+	void RefreshData(string msg)
 	{
 		if(msg.Contains("?")) {
 			msg = msg.Split('?')[0];
@@ -67,9 +67,9 @@ public class DBTH : MonoBehaviour {
 			for(int i=0;i<AllDrags.Count;i++) {
 				if(AllDrags[i].ButtonEvent == Event && AllDrags[i].ButtonMSG == Parm) {
 					if(msg.Split('_').Length > 2) {
-						int temp = 0;
-						int.TryParse(msg.Split('_')[2],out temp);
-						AllDrags[i].RefreshButton(temp);
+						int state = 0;
+						int.TryParse(msg.Split('_')[2],out state);
+						AllDrags[i].RefreshButton(state);
 					}
 					break;
 				}

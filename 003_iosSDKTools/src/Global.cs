@@ -248,15 +248,13 @@ public class Global
 
     public static Texture TextAssetToTexture(string path)
     {
-        Texture res_texture = GetHotUpdateAssets.GetTexture("res/" + path);
-        return res_texture;
+        return GetHotUpdateAssets.GetTexture("res/" + path);
     }
 
     public static uint getTime()
     {
         // Milliseconds since startup. The uint cast wraps after about 49.7 days.
-        float temp = (Time.realtimeSinceStartup * 1000);
-        return (uint)temp;
+        return (uint)(Time.realtimeSinceStartup * 1000);
     }
 
     /// <summary>
@@ -342,21 +340,20 @@ public class Global
     /// </summary>
     public static int getControlList(List<int> showlist, int start,int conut)
     {
-        int land_num = 0x0;
+        int value = 0x0;
         for (int i = 0; i < conut; i++)
         {
             // Reading flags back from ControlList's order, lowest bit first, reverses the bits
             // within the value.
-            land_num = (land_num << 1) + showlist[start + i];
+            value = (value << 1) + showlist[start + i];
         }
-        return land_num;
+        return value;
     }
 
     public static void Alert(string msg)
     {
         Msgparam param = new Msgparam();
-        // 3074 is the UI message type that this alert is sent with.
-        param.msgType = 3074;
+        param.msgType = (int)Msgtype.eMsgType.SHOW_CFM_NOTICE;
         param.param = msg;
         // Without a UI receiver the alert is silently dropped.
         if (mUIReceive != null)
@@ -364,8 +361,6 @@ public class Global
             mUIReceive.SendMessage("uiToui", param);
         }
     }
-
-    static Dictionary<string, int> ta = null;
 
     public static bool IsIpadScreen()
     {

@@ -138,25 +138,25 @@ public class NetTitleButton : MonoBehaviour {
 
         // Integer division by 10 gives 0 for 0..9, and those values get a leading zero. The output
         // is DD:HH:MM:SS.
-        if ((int)ts.Days / 10 <= 0) {
+        if (ts.Days / 10 <= 0) {
             sb_d.Append("0" + ts.Days.ToString() + ":");
         } else {
             sb_d.Append(ts.Days.ToString() + ":");
         }
 
-        if ((int)ts.Hours/ 10 <= 0) {
+        if (ts.Hours/ 10 <= 0) {
             sb_h.Append("0" + ts.Hours.ToString() + ":");
         }else{
             sb_h.Append(ts.Hours.ToString() + ":");
         }
 
-        if ((int)ts.Minutes /10<= 0) {
+        if (ts.Minutes /10<= 0) {
             sb_m.Append("0" + ts.Minutes.ToString() + ":");
         } else {
             sb_m.Append(ts.Minutes.ToString() + ":");
         }
 
-        if ((int)ts.Seconds /10<= 0) {
+        if (ts.Seconds /10<= 0) {
             sb_s.Append("0" + ts.Seconds.ToString());
         }else{
             sb_s.Append(ts.Seconds.ToString());

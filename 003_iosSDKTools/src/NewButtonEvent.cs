@@ -27,7 +27,6 @@ public class NewButtonEvent : MonoBehaviour {
 
     public UILabel descOfBtn;
 
-    static Dictionary<string, int> oa = null;
     /// <summary>
     /// 传入的值 对按钮类进行设置
     /// </summary>

@@ -156,17 +156,17 @@ public class NewNetPanel : MonoBehaviour
   }
 
   /// <summary>
-  /// 隐藏右侧中间Panel的子Panel物体, 当isHide == true 的时候显示后对象后进行数据刷新，当isHide == false的时候仅仅隐藏对象
+  /// 隐藏右侧中间Panel的子Panel物体, 当isShow == true 的时候显示后对象后进行数据刷新，当isShow == false的时候仅仅隐藏对象
   /// </summary>
   /// <param name="go"></param>
-  /// <param name="isHide"></param>
-  private void hideRightpanel(GameObject go,bool isHide)
+  /// <param name="isShow"></param>
+  private void hideRightpanel(GameObject go,bool isShow)
   {
     NewNetRightPanel uiPanel = go.GetComponent<NewNetRightPanel>();
     // Scroll bar is reset to the top for both shown and hidden panels.
     uiPanel.rightScrollBar.value = 0;
-    uiPanel.rightScrollBar.gameObject.SetActive(isHide);
-    go.SetActive(isHide);
+    uiPanel.rightScrollBar.gameObject.SetActive(isShow);
+    go.SetActive(isShow);
   }
 
   /// <summary>
@@ -218,7 +218,7 @@ public class NewNetPanel : MonoBehaviour
             // Empty segments are skipped but still use an index and a position slot.
             if (!string.IsNullOrEmpty(btnMsgArray[i]))
             {
-              GameObject BtnPrefab = GameObject.Instantiate(ButtonPrefab) as GameObject;
+              GameObject BtnPrefab = GameObject.Instantiate(ButtonPrefab);
               BtnPrefab.name = i.ToString() + "_Button";
               BtnPrefab.transform.parent = ButtonTran;
               BtnPrefab.transform.localScale = Vector3.one;

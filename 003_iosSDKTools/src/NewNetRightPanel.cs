@@ -153,7 +153,7 @@ public class NewNetRightPanel : MonoBehaviour
     string commonMsg = comMsg.Split('.')[1];
     for (int j= 0 ; j < commonMsg.Split('$').Length; j++)
     {
-      GameObject ComPre = GameObject.Instantiate(AllRightItemPre) as GameObject;
+      GameObject ComPre = GameObject.Instantiate(AllRightItemPre);
       ComPre.name = ComPre.name + "_" + (j + 1).ToString();
       ComPre.transform.localScale = Vector3.one;
       ComPre.transform.parent = RightScrollTran;

@@ -53,7 +53,7 @@ public class NewRightObjectPre : MonoBehaviour
         string[] spValueArray = spValue.Split('|');
           for (int k = 0; k < spValueArray.Length;k++ )
         {
-          RechargeItem g = GameObject.Instantiate(itemPre) as RechargeItem;
+          RechargeItem g = GameObject.Instantiate(itemPre);
           g.transform.SetParent(neti_Parent);
           g.name = g.name + "_" + (k + 1).ToString();
           // X steps by mItemDistanceNum from mItemLocalX; Y uses the parent's world y as a local

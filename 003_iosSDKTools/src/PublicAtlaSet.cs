@@ -6,7 +6,7 @@ public class PublicAtlaSet : MonoBehaviour
     /// <summary>
     /// Once init has run, Start no longer assigns the atlas again.
     /// </summary>
-    private bool flag = false;
+    private bool initialized = false;
 
     public List<UISprite> sprites = new List<UISprite>();
 
@@ -14,7 +14,7 @@ public class PublicAtlaSet : MonoBehaviour
     {
         // Start runs only after init when init was called before the first frame, so this check
         // keeps the two from doing the same work twice.
-        if (flag) return;
+        if (initialized) return;
         for (int i = 0; i < sprites.Count; ++i)
         {
             UISprite obj = sprites[i];
@@ -27,7 +27,7 @@ public class PublicAtlaSet : MonoBehaviour
 
     public void init()
     {
-        flag = true;
+        initialized = true;
         for (int i = 0; i < sprites.Count; ++i)
         {
             UISprite obj = sprites[i];

@@ -26,7 +26,7 @@ public class TimeInterval
         long clockTime = DateTime.Now.ToUniversalTime().Ticks;
         // When the interval has passed, the start point moves to the current time instead of start
         // plus interval, so the time past the interval is lost on each tick.
-        if ((clockTime - mStartTime) / 10000 >= interval_time)
+        if ((clockTime - mStartTime) / TimeSpan.TicksPerMillisecond >= interval_time)
         {
             mStartTime = clockTime;
             return true;
@@ -45,6 +45,6 @@ public class TimeInterval
     public int GetTime()
     {
         long clockTime = DateTime.Now.ToUniversalTime().Ticks - mOrgTime;
-        return (int)(clockTime / 10000);
+        return (int)(clockTime / TimeSpan.TicksPerMillisecond);
     }
 }

@@ -941,7 +941,7 @@ public partial class UIMsgReceive : MonoBehaviour
             {
                 PowerAnimationObj.mRemove = true;
             }
-            GameObject powerani = Instantiate(Res_PowerAnimation) as GameObject;
+            GameObject powerani = Instantiate(Res_PowerAnimation);
             powerani.transform.parent = PowerPanelTransform;
             // The negative Z places the animation in front of the rest of the power panel.
             powerani.transform.localPosition = new Vector3(0, 0, -200);

@@ -29,12 +29,12 @@ public class UIViewport : MonoBehaviour
             // Hiding the top-left marker turns this camera off.
             if(topLeft.gameObject.activeInHierarchy)
             {
-                Vector3 temp = sourceCamera.WorldToScreenPoint(topLeft.position);
+                Vector3 tl = sourceCamera.WorldToScreenPoint(topLeft.position);
                 Vector3 br = sourceCamera.WorldToScreenPoint(bottomRight.position);
 
                 // Screen y grows upward, so the bottom-right corner gives the rect's bottom edge.
                 // Values are 0..1 viewport fractions.
-                Rect rect = new Rect(temp.x / Screen.width, br.y / Screen.height, (br.x - temp.x) / Screen.width, (temp.y - br.y) / Screen.height);
+                Rect rect = new Rect(tl.x / Screen.width, br.y / Screen.height, (br.x - tl.x) / Screen.width, (tl.y - br.y) / Screen.height);
                 // Scaling by rect height keeps the same world scale that fullSize gives at full
                 // screen.
                 float size = fullSize * rect.height;
