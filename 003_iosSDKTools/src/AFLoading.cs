@@ -5,7 +5,7 @@ public class AFLoading : MonoBehaviour
 	public int depth;
 
 	float time;
-	Vector3 v3 = new Vector3(0, 0, -8);
+	Vector3 rotateStep = new Vector3(0, 0, -8);
 
 	void Start()
 	{
@@ -27,7 +27,7 @@ public class AFLoading : MonoBehaviour
 		if (this.time >= 0.01f)
 		{
 			this.time = 0f;
-			this.transform.Rotate(this.v3);
+			this.transform.Rotate(this.rotateStep);
 		}
 	}
 }

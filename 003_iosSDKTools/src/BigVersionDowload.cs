@@ -101,8 +101,7 @@ public class BigVersionDowload : MonoBehaviour
                    Debug.LogError("渠道版本信息出错！");
                }
            }
-           int SerVer = SERVER_VER;
-           if (SerVer == 0)
+           if (SERVER_VER == 0)
             {
                 bgPanel.SetActive(false);
                 RunScript.m_instance.startHotUpdate();

@@ -89,8 +89,8 @@ public class GetHotUpdateAssets {
 	}
 		public static Texture GetTexture(string name)
 	{
-		byte[] len = GetBytes(name);
-		Texture texture =Global.byte2texture(len);
+		byte[] bytes = GetBytes(name);
+		Texture texture =Global.byte2texture(bytes);
 		
 		return texture;
 	}
@@ -110,8 +110,8 @@ public class GetHotUpdateAssets {
 	public static GameObject GetAssetBundle(string name,string bundleName)
 	{
 
-		GameObject uiFont = (dic_getAllAssets_assetBundle[name]as AssetBundle).LoadAsset<GameObject>(bundleName);
-		return uiFont;
+		GameObject prefab = (dic_getAllAssets_assetBundle[name]as AssetBundle).LoadAsset<GameObject>(bundleName);
+		return prefab;
 	}
 	
 	private static byte[] getAssetsFile_bytes(string key){
@@ -164,8 +164,8 @@ public class GetHotUpdateAssets {
 				DecryptDataNoAlloc(ref bytes);
                 if (bytes != null)
                 {
-                    AssetBundle request = AssetBundle.LoadFromMemory(bytes);
-					dic_getAllAssets_assetBundle.Add(Path.GetFileNameWithoutExtension(item),request);
+                    AssetBundle bundle = AssetBundle.LoadFromMemory(bytes);
+					dic_getAllAssets_assetBundle.Add(Path.GetFileNameWithoutExtension(item),bundle);
 					ShowLoadingProcess(++loadAssetsCurrent, loadAssetsMax);
                     
                 }

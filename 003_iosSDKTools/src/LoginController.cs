@@ -61,7 +61,7 @@ public class LoginController : MonoBehaviour
     public GameObject guildChannel;     //游戏频道
     private Dictionary<string, string> mBullentinString = new Dictionary<string, string>();
 
-    private UILabel ul;
+    private UILabel tipsObjLabel;
 
     private float animtime = 0.3f;//动画时长
     private float showtime = 10f;//显示时长
@@ -80,7 +80,7 @@ public class LoginController : MonoBehaviour
 
     void OnEnable()
     {
-        ZalvaNo.MsgDispatch.AddListener(1, checkLogin);       
+        ZalvaNo.MsgDispatch.AddListener(InterMsg.InterClientEvent.NOTIFY_LOGIN, checkLogin);       
         ZalvaNo.MsgDispatch.AddListener(InterMsg.InterClientEvent.NOTIFY_CONNECT, connected);
         ZalvaNo.MsgDispatch.AddListener(InterMsg.InterClientEvent.NOTIFY_CHARACTER_LIST, characterList);
 	}
@@ -92,14 +92,14 @@ public class LoginController : MonoBehaviour
     {
         sdkObj.gameObject.SetActive(false);
         tipsObj.gameObject.SetActive(true);
-        ul.text = "登录验证中...";
+        tipsObjLabel.text = "登录验证中...";
     }
     /// <summary>
     /// 切换等待底部文字
     /// </summary>
     public void ChangeTips()
     {
-        ul.text = "登录验证返回错误";
+        tipsObjLabel.text = "登录验证返回错误";
     }
     public void Sdk_LoginClick()
     {
@@ -108,7 +108,7 @@ public class LoginController : MonoBehaviour
 
     void OnDisable()
     {
-        ZalvaNo.MsgDispatch.RemoveListener(1, checkLogin);
+        ZalvaNo.MsgDispatch.RemoveListener(InterMsg.InterClientEvent.NOTIFY_LOGIN, checkLogin);
         ZalvaNo.MsgDispatch.RemoveListener(InterMsg.InterClientEvent.NOTIFY_CONNECT, connected);
         ZalvaNo.MsgDispatch.RemoveListener(InterMsg.InterClientEvent.NOTIFY_CHARACTER_LIST, characterList);
     }
@@ -183,7 +183,7 @@ public class LoginController : MonoBehaviour
 
         Invoke("CheckIsNoNetwork", 2.0f);//重新获取登录提示
 
-        ul = tipsObj.gameObject.transform.Find("Label").GetComponent<UILabel>();
+        tipsObjLabel = tipsObj.gameObject.transform.Find("Label").GetComponent<UILabel>();
     }
 
     /// <summary>
@@ -463,7 +463,7 @@ public class LoginController : MonoBehaviour
                         {
                             //弹出公告界面
                             InterSource.Msgparam msg = new InterSource.Msgparam();
-                            msg.msgType = 1;//打开全屏操作界面
+                            msg.msgType = UIMsgReceive.MsgTypeID.eFullShield;//打开全屏操作界面
                             msg.msgDirection = 0;
                             msg.param = new FullShieldWindowMsg("公告", null, mBullentinString);
                             _uiMsgRec.uiToui(msg);
@@ -511,7 +511,7 @@ public class LoginController : MonoBehaviour
         StopCoroutine("PostBullentinData");
         ShowBullentin = false;
         InterSource.Msgparam msgtotal;
-        msgtotal = new InterSource.Msgparam(1, 1, null);
+        msgtotal = new InterSource.Msgparam(UIMsgReceive.MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
         _uiMsgRec.uiToui(msgtotal);
     }
     /// <summary>
@@ -660,7 +660,7 @@ public class LoginController : MonoBehaviour
             msgtotal.msgType = (short)UIMsgTypeNum.CloseConInfo;
             Global.mUIReceive.SendMessage("uiToui", msgtotal);
 
-            DisplayMap.mConnectState = 0;
+            DisplayMap.mConnectState = AutoConnectState.NONE;
             return;
         }
         if (Global.mInterClient != null)
@@ -912,8 +912,6 @@ public class LoginController : MonoBehaviour
     {
         if (quicksdk.QuickSDK.getInstance().channelType() != 0)
         {
-            string type = string.Empty;
-            type = "android";
             yield return null;
         }
         else
@@ -938,9 +936,9 @@ public class LoginController : MonoBehaviour
 	/// </summary>
     void ListCharacter()
     {
-		int per = 0;
-        int.TryParse(DisplayMap.mGameArea, out per);
-        Global.mInterClient.ListCharacter(per);
+		int gameArea = 0;
+        int.TryParse(DisplayMap.mGameArea, out gameArea);
+        Global.mInterClient.ListCharacter(gameArea);
     }
     
     /// <summary>
@@ -959,7 +957,7 @@ public class LoginController : MonoBehaviour
     {
         InterSource.Msgparam msgtotal;
         msgtotal = new InterSource.Msgparam();
-        msgtotal.msgType = (short)0;
+        msgtotal.msgType = 0;
         msgtotal.param = mCharacterName;
         Global.mGameReceive.SendMessage("uiTogame", msgtotal);
 
@@ -1363,11 +1361,11 @@ public class LoginController : MonoBehaviour
             List<ServerArea> list = new List<ServerArea>();
             JsonData jsons = JsonMapper.ToObject(json);
             JsonData navs = jsons["nav"];
-            JsonData strers = jsons["list"];
+            JsonData listGroups = jsons["list"];
             for (int i = 0; i < navs.Count; i++)
             {
                 string key = "sublist" + i;
-                JsonData serverlists = strers[key];
+                JsonData serverlists = listGroups[key];
 
                 ServerArea area = new ServerArea();
                 area.servers = new ServerData[serverlists.Count];

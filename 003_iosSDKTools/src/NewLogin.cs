@@ -235,24 +235,24 @@ public class NewLogin : MonoBehaviour
 
     public void Change_Server()
     {
-        DisplayMap.mConnectState = 2;
+        DisplayMap.mConnectState = AutoConnectState.SELECTSERVER;
         // The typed name is saved before the server picker opens. The picker gets the current
         // server data, or null when none has been loaded.
         PlayerPrefs.SetString("login_name", mID.text);
-        InterSource.Msgparam obj2 = new InterSource.Msgparam()
+        InterSource.Msgparam msg = new InterSource.Msgparam()
         {
-            msgType = 1,
+            msgType = UIMsgReceive.MsgTypeID.eFullShield,
             msgDirection = 0
         };
         if ((_uiMsgRec != null) && (_uiMsgRec._LoginController.mServerData != null))
         {
-            obj2.param = new FullShieldWindowMsg("选择服务器", (string)null, (object)_uiMsgRec._LoginController.mServerData);
+            msg.param = new FullShieldWindowMsg("选择服务器", null, _uiMsgRec._LoginController.mServerData);
         }
         else
         {
-            obj2.param = new FullShieldWindowMsg("选择服务器", (string)null, (object)null);
+            msg.param = new FullShieldWindowMsg("选择服务器", null, null);
         }
-        _uiMsgRec.uiToui(obj2);
+        _uiMsgRec.uiToui(msg);
     }
 
     /// <summary>
@@ -304,9 +304,7 @@ public class NewLogin : MonoBehaviour
     /// </summary>
     private IEnumerator CheckLogin()
     {
-        string globalUrl = GlobalNormalUrl;
-
-        WWW www = new WWW(globalUrl);
+        WWW www = new WWW(GlobalNormalUrl);
         yield return www;
         bool shouldLogin = true;
         string tips = string.Empty;
@@ -316,8 +314,7 @@ public class NewLogin : MonoBehaviour
             {
                 XDocument xmlFile = XDocument.Parse(www.text.Trim());
                 XElement info = xmlFile.Element("info");
-                string minVer = "0.0.0";
-                minVer = info.Element("minVersion").Value;
+                string minVer = info.Element("minVersion").Value;
                 string currentVer = SDKApi.getVersion();
                 if (this.ShouldPrompt(minVer, currentVer))
                 {
@@ -359,10 +356,10 @@ public class NewLogin : MonoBehaviour
         {
             InterSource.Msgparam param = new InterSource.Msgparam
             {
-                msgType = 0x1401
+                msgType = (int)Msgtype.eMsgType.OPEN_LODING
             };
             Global.mUIReceive.SendMessage("uiToui", param);
-            DisplayMap.mConnectState = 3;
+            DisplayMap.mConnectState = AutoConnectState.SELECTCHAR;
             _uiMsgRec._LoginController.mCheckNet = true;
             if (PlayerPrefs.HasKey("server_id"))
             {
@@ -431,7 +428,7 @@ public class NewLogin : MonoBehaviour
                 PlayerPrefs.SetString("lastserver_id", serverid);
             }
             _uiMsgRec._LoginController.mCheckNet = true;
-            DisplayMap.mConnectState = 3;
+            DisplayMap.mConnectState = AutoConnectState.SELECTCHAR;
             if (_uiMsgRec._LoginController != null)
             {
                 _uiMsgRec._LoginController.SetLoginName(DisplayMap.mLoginName, string.Empty);
@@ -655,13 +652,13 @@ public class NewLogin : MonoBehaviour
     /// </summary>
     private static void SendConnectFailedMsg()
     {
-        DisplayMap.mConnectState = 2;
+        DisplayMap.mConnectState = AutoConnectState.SELECTSERVER;
         InterSource.Msgparam param = new InterSource.Msgparam
         {
-            msgType = 0x1411
+            msgType = (int)Msgtype.eMsgType.CLOSE_LODING
         };
         Global.mUIReceive.SendMessage("uiToui", param);
-        param.msgType = 0x2000;
+        param.msgType = (int)Msgtype.eMsgType.NO_NETWORK;
         Global.mUIReceive.SendMessage("uiToui", param);
     }
 
@@ -672,8 +669,8 @@ public class NewLogin : MonoBehaviour
     private static string JsonDataGetString(JsonData data, string key)
     {
         string value = string.Empty;
-        IDictionary dir = data;
-        if (dir.Contains(key))
+        IDictionary dic = data;
+        if (dic.Contains(key))
         {
             value = (string)data[key];
         }

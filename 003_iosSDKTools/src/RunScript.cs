@@ -164,18 +164,18 @@ public class RunScript : MonoBehaviour
             }
         }));
     }
-    private void clickTipsButton(bool isb, UpdatingTips.Type showType)
+    private void clickTipsButton(bool isYes, UpdatingTips.Type showType)
     {
         switch (showType)
         {
             case UpdatingTips.Type.nonet:
-                if (isb)
+                if (isYes)
                 {
                     SceneManager.LoadScene(0);
                 }
                 break;
             case UpdatingTips.Type.netchoice:
-                if (isb)
+                if (isYes)
                 {
                     Debug.Log("开始资源更新！开放文件目录比对");
                     text_updating.text = "检查需要更新的文件";
@@ -187,7 +187,7 @@ public class RunScript : MonoBehaviour
                 }
                 break;
             case UpdatingTips.Type.updating:
-                if (isb)
+                if (isYes)
                 {
                     if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)
                     {
@@ -277,10 +277,10 @@ public class RunScript : MonoBehaviour
 		string[] lines = content.Split('\n');
         foreach (string line in lines)
         {
-			string[] mpg = line.Split('|');
-			if (mpg != null && mpg.Length == 2)
+			string[] parts = line.Split('|');
+			if (parts != null && parts.Length == 2)
 			{
-				dict.Add(mpg[0],mpg[1]);
+				dict.Add(parts[0],parts[1]);
 			}
         }
     }
@@ -290,12 +290,12 @@ public class RunScript : MonoBehaviour
 		string[] lines = content.Split('\n');
 		foreach (string line in lines)
 		{
-			string[] mpg = line.Split('|');
+			string[] parts = line.Split('|');
 
-			if (mpg != null && mpg.Length == 2)
+			if (parts != null && parts.Length == 2)
 			{
 
-				dict.Add(mpg[1]+"/"+mpg[0],mpg[1]);
+				dict.Add(parts[1]+"/"+parts[0],parts[1]);
 
 			}
 		}
@@ -487,7 +487,7 @@ public class RunScript : MonoBehaviour
             yield return www;
             if (www.error != null)
             {
-                Debug.Log("loading is faile, error = " + www.error.ToString());
+                Debug.Log("loading is faile, error = " + www.error);
             }
             if (www.isDone) { Debug.Log("www is success"); }
 			File.WriteAllBytes(targetPath + ZIP_FILE, www.bytes);
@@ -511,7 +511,7 @@ public class RunScript : MonoBehaviour
             UnzipFile(zip, zipInStream, dirPath);
             ++doneCount;
             ++loadAssetsCurrent;
-			setUpdatingText("获取资源成功，正在努力解压中，请耐心等待！TIPS：此过程不消耗任何流量噢！\n当前解压进度:" + (int)((float)loadAssetsCurrent*1f*100f / loadAssetsMax) + "%");
+			setUpdatingText("获取资源成功，正在努力解压中，请耐心等待！TIPS：此过程不消耗任何流量噢！\n当前解压进度:" + (int)((float)loadAssetsCurrent*100f / loadAssetsMax) + "%");
             if (doneCount % 5 == 0)
             {
                 sb.Append(mark);
@@ -538,7 +538,7 @@ public class RunScript : MonoBehaviour
 			loadAssetsCurrent = loadAssetsMax;
 		}
 
-		setUpdatingText("获取资源成功，正在努力解压中，请耐心等待！TIPS：此过程不消耗任何流量噢！\n当前解压进度:" + (int)((float)loadAssetsCurrent*1f*100f / loadAssetsMax) + "%");
+		setUpdatingText("获取资源成功，正在努力解压中，请耐心等待！TIPS：此过程不消耗任何流量噢！\n当前解压进度:" + (int)((float)loadAssetsCurrent*100f / loadAssetsMax) + "%");
        
 		Debug.Log("结束拷贝写入拷贝结束标签 + path = "+LOCAL_VERSION_FILE_PATH_IO);
 

@@ -867,7 +867,7 @@ public partial class UIMsgReceive : MonoBehaviour
         }
         else
         {
-            DisplayMap.mConnectState = 5;
+            DisplayMap.mConnectState = AutoConnectState.ENTERGAME;
             ShowConnectAgainTips();
         }
     }

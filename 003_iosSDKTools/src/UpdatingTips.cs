@@ -9,7 +9,7 @@ public class UpdatingTips : MonoBehaviour {
         updating,
         noshow
     }
-    public delegate void onclick(bool isyesb , Type showType);
+    public delegate void onclick(bool isYes , Type showType);
     public const float offsetx = 171f;
     public UILabel textInfo;
     public GameObject yesb;

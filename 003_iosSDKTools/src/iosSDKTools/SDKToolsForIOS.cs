@@ -161,25 +161,25 @@ namespace iosSDKTools
 		/// <summary>
 		/// IOS登陆回调
 		/// </summary>
-		/// <param name="sbl"></param>
+		/// <param name="loginFields"></param>
 		/// <returns></returns>
-		private System.Collections.IEnumerator EnterGame(Dictionary<string, string> sbl) 
+		private System.Collections.IEnumerator EnterGame(Dictionary<string, string> loginFields) 
 		{
 			WWWForm _form = new WWWForm();
 			// SDK账号
-			foreach (var key in sbl.Keys)
+			foreach (var key in loginFields.Keys)
 			{
-				_form.AddField(key, sbl[key]);
+				_form.AddField(key, loginFields[key]);
 			}
 
 			// SDK回调后台站点
-			using (var hs = new WWW("http://center.game-backend.example/iface/quicksdk/sdklogin.php", _form))
+			using (var www = new WWW("http://center.game-backend.example/iface/quicksdk/sdklogin.php", _form))
 			{
-				yield return hs;
-				MonoBehaviour.print(hs.text);
-				if (hs.error == null)
+				yield return www;
+				MonoBehaviour.print(www.text);
+				if (www.error == null)
 				{
-					if (hs.text == "success")
+					if (www.text == "success")
 					{
 						UIMsgReceive.instance.SDK_BtnClick();
 
@@ -187,7 +187,7 @@ namespace iosSDKTools
 				}
 				else
 				{
-					Debug.Log("www error = " + hs.error);
+					Debug.Log("www error = " + www.error);
 				}
 			}
 		}
