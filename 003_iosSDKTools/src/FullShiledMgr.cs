@@ -34,10 +34,10 @@ public class FullShieldWindowMsg
         this.param = param;
     }
 
-    public FullShieldWindowMsg(string menu, string submeun, object param,string fileName)
+    public FullShieldWindowMsg(string menu, string submenu, object param,string fileName)
     {
         this.menu = menu;
-        this.submenu = submeun;
+        this.submenu = submenu;
         this.param = param;
         this.option = new FullShieldOption();
         this.option.jsonFileName = fileName;

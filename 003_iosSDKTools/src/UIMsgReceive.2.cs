@@ -18,10 +18,10 @@ public partial class UIMsgReceive : MonoBehaviour
         switch ((int)windowparam["windowid"])
         {
             case (int)InterWindowsID.ItemGetWindow:
-                InterSource.Msgparam nmsg = new InterSource.Msgparam();
-                nmsg.msgType = MsgTypeID.ePackageWindow;
-                nmsg.param = msg.param;
-                uiToui(nmsg);
+                InterSource.Msgparam packageMsg = new InterSource.Msgparam();
+                packageMsg.msgType = MsgTypeID.ePackageWindow;
+                packageMsg.param = msg.param;
+                uiToui(packageMsg);
                 break;
             case (int)InterWindowsID.ToastTalkWindow://弹出提示框
                 // The first toast loads its panel asynchronously, and loadTOAST receives the
@@ -181,8 +181,8 @@ public partial class UIMsgReceive : MonoBehaviour
                         break;
                     case 1:
                         FullShieldUpdateMsg limitmsg = new FullShieldUpdateMsg("限时活动", null, "Init", msg);
-                        InterSource.Msgparam hmsg = new InterSource.Msgparam(MsgTypeID.eFullShield, MsgTypeID.eFsUpdate, limitmsg);
-                        uiToui(hmsg);
+                        InterSource.Msgparam limitUpdateParam = new InterSource.Msgparam(MsgTypeID.eFullShield, MsgTypeID.eFsUpdate, limitmsg);
+                        uiToui(limitUpdateParam);
                         break;
                 }
                 break;
@@ -546,26 +546,25 @@ public partial class UIMsgReceive : MonoBehaviour
                 }
                 break;
             case (int)InterWindowsID.DiscountShow:
-                string params01 = (string)windowparam["msg"];
-                Debug.Log(params01);
+                string discountText = (string)windowparam["msg"];
+                Debug.Log(discountText);
                 // The list is rebuilt from scratch on every message, so a message with no '@'
                 // leaves no discounts at all.
                 discountList.Clear();
                 // Only the part before the first '#' carries discount pairs.
-                params01 = params01.Split('#')[0];
-                if (params01.Contains("@"))
+                discountText = discountText.Split('#')[0];
+                if (discountText.Contains("@"))
                 {
-                    string[] disarray01 = new string[0];
-                    disarray01 = params01.Split('@');
+                    string[] pairs = discountText.Split('@');
                     // The last '@' piece is skipped, because a trailing '@' follows the final
                     // "id:discount" pair. For example, "3:80@5:90@" yields the two entries (3,80)
                     // and (5,90).
-                    for (int i = 0; i < disarray01.Length - 1; i++)
+                    for (int i = 0; i < pairs.Length - 1; i++)
                     {
-                        string[] disarray02 = disarray01[i].Split(':');
+                        string[] pair = pairs[i].Split(':');
                         DiscountData data = new DiscountData();
-                        data.id = int.Parse(disarray02[0]);
-                        data.discount = int.Parse(disarray02[1]);
+                        data.id = int.Parse(pair[0]);
+                        data.discount = int.Parse(pair[1]);
                         Debug.Log(data.discount);
                         discountList.Add(data);
                     }
@@ -580,8 +579,8 @@ public partial class UIMsgReceive : MonoBehaviour
                     if ((int)windowparam["talkid"] == 1)
                     {
                         PanelOut(true);
-                        InterSource.Msgparam msg3 = new InterSource.Msgparam(MsgTypeID.eFullShield, MsgTypeID.eFsCloseMain, null);
-                        uiToui(msg3);
+                        InterSource.Msgparam closeMain = new InterSource.Msgparam(MsgTypeID.eFullShield, MsgTypeID.eFsCloseMain, null);
+                        uiToui(closeMain);
                         LoadUniversalFBTipParam param1 = new LoadUniversalFBTipParam();
                         param1.tran = Windows.transform;
                         param1.param = windowparam;
@@ -650,16 +649,15 @@ public partial class UIMsgReceive : MonoBehaviour
         // use the form "version#fun_level;fun_level;...".
         if (PlayerPrefs.HasKey("FunctionLevel"))
         {
-            string djvf = PlayerPrefs.GetString("FunctionLevel");
-            int.TryParse(djvf.Split('#')[0], out localVer);
-            contain = djvf.Split('#')[1];
+            string savedTable = PlayerPrefs.GetString("FunctionLevel");
+            int.TryParse(savedTable.Split('#')[0], out localVer);
+            contain = savedTable.Split('#')[1];
         }
         else
         {
-            TextAsset jksn = (TextAsset)Resources.Load("FunctionLevel/FunLevel", typeof(TextAsset));
-            string fksjf = jksn.text;
-            int.TryParse(jksn.text.Split('#')[0], out localVer);
-            contain = jksn.text.Split('#')[1];
+            TextAsset funLevelAsset = (TextAsset)Resources.Load("FunctionLevel/FunLevel", typeof(TextAsset));
+            int.TryParse(funLevelAsset.text.Split('#')[0], out localVer);
+            contain = funLevelAsset.text.Split('#')[1];
         }
         int.TryParse(msg, out ver);
         // If the local table is at least as new as the server's version, its unlock levels are
@@ -824,10 +822,10 @@ public partial class UIMsgReceive : MonoBehaviour
     /// </summary>
     public static void MsgUIToUI(int type, object param = null)
     {
-        InterSource.Msgparam uionwermsg = new InterSource.Msgparam();
-        uionwermsg.param = param;
-        uionwermsg.msgType = type;
-        Global.uiMsgReceive.uiToui(uionwermsg);
+        InterSource.Msgparam uiMsg = new InterSource.Msgparam();
+        uiMsg.param = param;
+        uiMsg.msgType = type;
+        Global.uiMsgReceive.uiToui(uiMsg);
     }
     void UpdateVIPTime()
     {
@@ -837,7 +835,7 @@ public partial class UIMsgReceive : MonoBehaviour
             // Remaining VIP seconds are the limit minus the real seconds since LoginTime, minus
             // mLoadtime. Ticks are 100 ns units, so dividing by 10000000 gives seconds. For
             // example, a limit of 3600, 600 s elapsed and mLoadtime 30 leave 2970.
-            VIPTIME = VIPTIMELIMIT - (int)((Timenow - LoginTime) / 10000000) - Global.mInterClient.mMainCharacter.mLoadtime;
+            VIPTIME = VIPTIMELIMIT - (int)((Timenow - LoginTime) / System.TimeSpan.TicksPerSecond) - Global.mInterClient.mMainCharacter.mLoadtime;
             // Once the countdown drops below 1, VIP info is requested again. The extra decrement
             // pushes VIPTIME to 0 or below, so the VIPTIME > 0 guard stops the next call from
             // repeating the request.
@@ -857,8 +855,8 @@ public partial class UIMsgReceive : MonoBehaviour
             LoginController.startChange = false;
         }
         UICamera.mainCamera.orthographicSize = 1f;
-        // With no map target the client returns to server selection. Otherwise it marks connect
-        // state 5 and offers a reconnect.
+        // With no map target the client returns to server selection. Otherwise it marks the
+        // ENTERGAME connect state and offers a reconnect.
         if (DisplayMap.mTarget == null)
         {
             InterSource.Msgparam msgparam = new InterSource.Msgparam();
@@ -896,9 +894,9 @@ public partial class UIMsgReceive : MonoBehaviour
                     // The clip region's Y slides from -80 to 0 as the total points go from 0 to
                     // 220. For example, 110 points gives -80 + 0.5 * 80 = -40. Totals above 220
                     // push it past 0.
-                    float mPointY = -80 + DisplayMap.mAllActivityLevelPoint / 220f * 80;
+                    float pointY = -80 + DisplayMap.mAllActivityLevelPoint / 220f * 80;
                     _xmlDataParse.mLivenessPanel.baseClipRegion = new Vector4(_xmlDataParse.mLivenessPanel.baseClipRegion.x,
-                       mPointY, _xmlDataParse.mLivenessPanel.baseClipRegion.z,_xmlDataParse.mLivenessPanel.baseClipRegion.w);
+                       pointY, _xmlDataParse.mLivenessPanel.baseClipRegion.z,_xmlDataParse.mLivenessPanel.baseClipRegion.w);
                 }
             }
             else
@@ -927,8 +925,8 @@ public partial class UIMsgReceive : MonoBehaviour
         Dictionary<object, object> map = param as Dictionary<object, object>;
         if (map != null && Res_PowerAnimation != null)
         {
-            int oldPower = (int)map[(object)"oldAllce"];
-            int newPower = (int)map[(object)"newAllce"];
+            int oldPower = (int)map["oldAllce"];
+            int newPower = (int)map["newAllce"];
             // An old value of 0 is treated as the first report after entering, so no rise
             // animation plays. An unchanged value also shows nothing.
             if (oldPower == 0 || newPower == oldPower)

@@ -35,30 +35,22 @@ public partial class UIMsgReceive : MonoBehaviour
         bool isDelete = true;
 	    // All case locals are declared once here. The switch shares a single scope, so a name
 	    // cannot be declared again in another case.
-	    FullShieldWindowMsg list;
+	    FullShieldWindowMsg windowMsg;
 	    InterSource.Msgparam msgdata;
 	    EquipTips equipTipsScript;
-	    string mRetVal;
-	    InterSource.Msgparam stdymsgdata;
+	    string dialogText;
+	    InterSource.Msgparam refreshMsg;
 	    TaskController taskController;
 	    NewLogin newLogin;
 	    ServerData serverVo;
-	    InterSource.Msgparam stdydata;
+	    InterSource.Msgparam teamSmallMsg;
 	    FBCOUNTTIME fBCOUNTTIME;
 	    bool isClearChatMessage;
 	    ChangItemTips changItemTipsScript;
 	    int num;
-	    EquipTips equipTipsScriptss;
 	    ActivityTips activityTipsScript;
 	    ActivateTips activateTipsScript;
-	    int toempNum;
-	    EquipTips toempequipTipsScript;
-	    ActivityTips toempactivityTipsScript;
-	    ActivateTips toempactivateTipsScript;
-	    ChangItemTips toempchangItemTipsScripts;
-	    ChangItemTips tempchangItemTipsScript;
 	    DungeonsPanel dungeonsScript;
-	    int rrr;
 	    string npcname;
 	
         switch (msg.msgType)
@@ -194,8 +186,8 @@ public partial class UIMsgReceive : MonoBehaviour
             case (int)Msgtype.eMsgType.TEAM_FAST://快速组队(找人）
                 // Direction 0 is not SHOW_OUT_START, so the team window opens without the current
                 // panel being put away first.
-                list = new FullShieldWindowMsg("组队", null, null);
-                msgdata = new InterSource.Msgparam(1, 0, list);
+                windowMsg = new FullShieldWindowMsg("组队", null, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, 0, windowMsg);
                 // The message goes back into uiToui as type 1. The switch has no case for 1, so it
                 // has an effect only through a handler in uiMsgFunMap.
                 Global.mUIReceive.SendMessage("uiToui", msgdata);
@@ -230,15 +222,15 @@ public partial class UIMsgReceive : MonoBehaviour
                 }
                 break;
             case (int)Msgtype.eMsgType.OPEN_VIP_GIFT://打开VIP福利
-                list = new FullShieldWindowMsg("VIP福利", null, null);
+                windowMsg = new FullShieldWindowMsg("VIP福利", null, null);
                 // SHOW_OUT_START makes the type-1 handler put the current panel away before the
                 // VIP window opens.
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 Global.mUIReceive.SendMessage("uiToui", msgdata);
                 break;
             case (int)Msgtype.eMsgType.OPEN_RECHARGE://打开充值
-                list = new FullShieldWindowMsg("充值", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("充值", null, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 Global.mUIReceive.SendMessage("uiToui", msgdata);
                 break;
             case (int)Msgtype.eMsgType.FRIENND_NUM://组队界面好友信息
@@ -250,8 +242,8 @@ public partial class UIMsgReceive : MonoBehaviour
                 }
                 break;
             case (int)Msgtype.eMsgType.RMBMEMBER://至尊会员界面
-                list = new FullShieldWindowMsg("至尊会员", null, null, "menu_others");
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("至尊会员", null, null, "menu_others");
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 Global.mUIReceive.SendMessage("uiToui", msgdata);
                 break;
             case (int)Msgtype.eMsgType.NOTICE_ACT://活动开启提示
@@ -361,82 +353,79 @@ public partial class UIMsgReceive : MonoBehaviour
             case (int)Msgtype.eMsgType.OPEN_HOTACT://打开8服活动界面
                 // This message uses msgDirection as its selector (0 or 1) rather than as a
                 // direction, and passes it on as the window parameter. Other values open nothing.
-                rrr = msg.msgDirection;
-                switch (rrr)
+                switch (msg.msgDirection)
                 {
                     case 0://打开每日活动界面
-                        list = new FullShieldWindowMsg("每日活动", null, msg.msgDirection, "menu_others");
-                        msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                        windowMsg = new FullShieldWindowMsg("每日活动", null, msg.msgDirection, "menu_others");
+                        msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                         Global.mUIReceive.SendMessage("uiToui", msgdata);
                         break;
                     case 1://打开日常任务界面
-                        list = new FullShieldWindowMsg("日常任务", null, msg.msgDirection, "menu_others");
-                        msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                        windowMsg = new FullShieldWindowMsg("日常任务", null, msg.msgDirection, "menu_others");
+                        msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                         Global.mUIReceive.SendMessage("uiToui", msgdata);
                         break;
                 }
                 break;
             case (int)Msgtype.eMsgType.OPEN_SEVEN_DAY://七日登录
-                list = new FullShieldWindowMsg("七日豪礼", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("七日豪礼", null, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 Global.mUIReceive.SendMessage("uiToui", msgdata);
                 break;
             case (int)Msgtype.eMsgType.OPEN_SEVEN_DAY_RECHARGE:
                 // msg.param must be a boxed int. Values other than 0 and 1 open nothing.
-                rrr = (int)msg.param;
-                switch (rrr)
+                switch ((int)msg.param)
                 {
                     case 0://打开7日充值界面
-                        list = new FullShieldWindowMsg("七日充值", null, null, "menu_others");
-                        msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                        windowMsg = new FullShieldWindowMsg("七日充值", null, null, "menu_others");
+                        msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                         Global.mUIReceive.SendMessage("uiToui", msgdata);
                         break;
                     case 1://打开累计充值界面
-                        list = new FullShieldWindowMsg("累充豪礼", null, null, "menu_others");
-                        msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                        windowMsg = new FullShieldWindowMsg("累充豪礼", null, null, "menu_others");
+                        msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                         Global.mUIReceive.SendMessage("uiToui", msgdata);
                         break;
                 }
                 break;
             case (int)Msgtype.eMsgType.OPEN_SIGN_IN://每日签到
-                list = new FullShieldWindowMsg("每日签到", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("每日签到", null, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 Global.mUIReceive.SendMessage("uiToui", msgdata);
                 break;
             case (int)Msgtype.eMsgType.OPEN_GIFT:
                 // Only 0 and 2 are handled. Every other value, including 1, is ignored.
-                rrr = (int)msg.param;
-                switch (rrr)
+                switch ((int)msg.param)
                 {
                     case 0://等级礼包界面
-                        list = new FullShieldWindowMsg("等级礼包", null, null);
-                        msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                        windowMsg = new FullShieldWindowMsg("等级礼包", null, null);
+                        msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                         Global.mUIReceive.SendMessage("uiToui", msgdata);
                         break;
                     case 2://打开在线奖励界面
-                        list = new FullShieldWindowMsg("在线奖励", null, null);
-                        msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                        windowMsg = new FullShieldWindowMsg("在线奖励", null, null);
+                        msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                         Global.mUIReceive.SendMessage("uiToui", msgdata);
                         break;
                 }
                 break;
             case (int)Msgtype.eMsgType.OPEN_GROWTH_FUND://成长基金
-                list = new FullShieldWindowMsg("成长基金", null, null, "menu_others");
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("成长基金", null, null, "menu_others");
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 Global.mUIReceive.SendMessage("uiToui", msgdata);
                 break;
             case (int)Msgtype.eMsgType.OPEN_FIRST_RECHARGE_GIFT:
                 //打开首冲礼包界面
-                list = new FullShieldWindowMsg("首充礼包", null, null, "menu_others");
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("首充礼包", null, null, "menu_others");
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 Global.mUIReceive.SendMessage("uiToui", msgdata);
                 break;
             case (int)Msgtype.eMsgType.MAIN_PANEL_CLOSE://主场景UI关闭
                 PanelOut(true);
                 break;
             case (int)Msgtype.eMsgType.MAIN_SET_OPEN://主场景的设置界面显示
-                list = new FullShieldWindowMsg("设置", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("设置", null, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 // Called directly instead of through SendMessage, so the settings window is
                 // requested before this call returns.
                 uiToui(msgdata);
@@ -454,8 +443,8 @@ public partial class UIMsgReceive : MonoBehaviour
                 Rotary.BeginSkillCD((int)msg.param, msg.msgDirection);
                 break;
             case (int)Msgtype.eMsgType.MAIN_STORE://进入商城
-                list = new FullShieldWindowMsg("商城", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("商城", null, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 Global.mUIReceive.SendMessage("uiToui", msgdata);
                 break;
             case (int)Msgtype.eMsgType.NETWORK_RSP_STORE_INFO://商城信息请求返回
@@ -472,8 +461,8 @@ public partial class UIMsgReceive : MonoBehaviour
                 openOtherPlayerPanel(msg.param);
                 break;
             case (int)Msgtype.eMsgType.REPUTESHOP_VIEW://声望商店
-                list = new FullShieldWindowMsg("元神殿堂", null, msg.param);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("元神殿堂", null, msg.param);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 Global.mUIReceive.SendMessage("uiToui", msgdata);
                 break;
             case (int)Msgtype.eMsgType.TASK_TABLK_OPEN://任务列表界面
@@ -483,10 +472,9 @@ public partial class UIMsgReceive : MonoBehaviour
                 if (taskPanel == null)
                 {
                     PanelOut(true);
-                    list = new FullShieldWindowMsg("close", null, null);
                     // A SHOW_OUT_CLOSE message with a null payload is sent to close whatever
                     // full-screen window is open, before the task panel loads.
-                    msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                    msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
                     uiToui(msgdata);
                     // The loading indicator stays on until the task panel is instantiated; the
                     // callback then turns it off.
@@ -501,7 +489,7 @@ public partial class UIMsgReceive : MonoBehaviour
                             // UIPanelState is set only once the panel actually exists, so
                             // TASK_TABLK_CLOSE can later put it away.
                             UIPanelState = TASKPANEL;
-                            taskPanel.transform.localPosition = new Vector3(0, 0, 0);
+                            taskPanel.transform.localPosition = Vector3.zero;
                             JiaZai.SetActive(false);
                         });
                 }
@@ -527,26 +515,24 @@ public partial class UIMsgReceive : MonoBehaviour
                     itemTipPanel.CloseTip();
                 }
 
-                mRetVal = msg.param as string;
+                dialogText = msg.param as string;
                 //如果是任务对话框
-                if (_dialogController != null && mRetVal.IndexOf("<taskroot>") >= 0)
+                if (_dialogController != null && dialogText.IndexOf("<taskroot>") >= 0)
                 {
                     PanelOut(false);
-                    list = new FullShieldWindowMsg("close", null, null);
-                    msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                    msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
                     uiToui(msgdata);
                     UIPanelState = DIALOGPANEL;
                     _dialogController.gameObject.SetActive(true);
                     _dialogController.StartInsertData(_xmlDataParse.mDialogHtml);
                 }
                 //如果是物品对话框
-                else if (mRetVal.IndexOf("<window>") >= 0)
+                else if (dialogText.IndexOf("<window>") >= 0)
                 {
                     // Item dialogs need a current target and are dropped without one.
                     if (DisplayMap.mTarget == null) return;
                     PanelOut(false);
-                    list = new FullShieldWindowMsg("close", null, null);
-                    msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                    msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
                     uiToui(msgdata);
                     UIPanelState = DIALOGPANEL;
                     // The special dialog is placed at z = -55 before it is shown.
@@ -564,8 +550,8 @@ public partial class UIMsgReceive : MonoBehaviour
                     switch (npcname)
                     {
                         case "传送员":
-                            list = new FullShieldWindowMsg("传送", null, 0);
-                            msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                            windowMsg = new FullShieldWindowMsg("传送", null, 0);
+                            msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                             uiToui(msgdata);
                             break;
                         case "转生使者":
@@ -579,15 +565,14 @@ public partial class UIMsgReceive : MonoBehaviour
                             }
                             else
                             {
-                                list = new FullShieldWindowMsg("转生使者", null, _xmlDataParse);
-                                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                                windowMsg = new FullShieldWindowMsg("转生使者", null, _xmlDataParse);
+                                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                             }
                             uiToui(msgdata);
                             break;
                         default:
                             PanelOut(true);
-                            list = new FullShieldWindowMsg("close", null, null);
-                            msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                            msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
                             uiToui(msgdata);
                             UIPanelState = DIALOGPANEL;
                             _dialogController.gameObject.SetActive(true);
@@ -630,9 +615,9 @@ public partial class UIMsgReceive : MonoBehaviour
                 {
                     // The refresh is built as a new message and handled synchronously by a
                     // recursive call.
-                    stdymsgdata = new InterSource.Msgparam();
-                    stdymsgdata.msgType = (int)(Msgtype.eMsgType.TASK_REFRESH_UI);
-                    uiToui(stdymsgdata);
+                    refreshMsg = new InterSource.Msgparam();
+                    refreshMsg.msgType = (int)(Msgtype.eMsgType.TASK_REFRESH_UI);
+                    uiToui(refreshMsg);
                 }
                 break;
             case (int)Msgtype.eMsgType.TASK_REFRESH_UI://刷新任务列表界面
@@ -807,16 +792,16 @@ public partial class UIMsgReceive : MonoBehaviour
                 GameCameraEffect.Shake();
                 break;
             case (int)Msgtype.eMsgType.TRANSFER://传送
-                stdydata = new InterSource.Msgparam();
-                stdydata.msgType = (int)Msgtype.eMsgType.NOTICE_TEAM_SMALL;
-                stdydata.param = msg.param;
+                teamSmallMsg = new InterSource.Msgparam();
+                teamSmallMsg.msgType = (int)Msgtype.eMsgType.NOTICE_TEAM_SMALL;
+                teamSmallMsg.param = msg.param;
                 // Teleport notices are re-sent as NOTICE_TEAM_SMALL with the same payload, so
                 // every teleport queues a small-team tip.
-                Global.mUIReceive.SendMessage("uiToui", stdydata);
+                Global.mUIReceive.SendMessage("uiToui", teamSmallMsg);
                 break;
             case (int)Msgtype.eMsgType.TRANSFER_INTERFACE://传送界面
-                list = new FullShieldWindowMsg("传送", null, msg.param);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("传送", null, msg.param);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 uiToui(msgdata);
                 break;
             case (int)Msgtype.eMsgType.LEVEL_UP://升级技能操作
@@ -874,8 +859,8 @@ public partial class UIMsgReceive : MonoBehaviour
                
                 if (equipTipsPanel != null)
                 {
-                    equipTipsScriptss = equipTipsPanel.GetComponent<EquipTips>();
-                    equipTipsScriptss.CloseShowEquipTips(true);
+                    equipTipsScript = equipTipsPanel.GetComponent<EquipTips>();
+                    equipTipsScript.CloseShowEquipTips(true);
                 }
                 
                 if (PowerAnimationObj != null)
@@ -923,8 +908,8 @@ public partial class UIMsgReceive : MonoBehaviour
                
                 if (equipTipsPanel != null)
                 {
-                    equipTipsScriptss = equipTipsPanel.GetComponent<EquipTips>();
-                    equipTipsScriptss.CloseShowEquipTips(true);
+                    equipTipsScript = equipTipsPanel.GetComponent<EquipTips>();
+                    equipTipsScript.CloseShowEquipTips(true);
                 }
                 
                 if (PowerAnimationObj != null)
@@ -937,48 +922,48 @@ public partial class UIMsgReceive : MonoBehaviour
             case (int)Msgtype.eMsgType.CLOSE_ALLKNOW://统一关闭接口
                 if (activityTipsPanel != null)
                 {
-                    toempactivityTipsScript = activityTipsPanel.GetComponent<ActivityTips>();
+                    activityTipsScript = activityTipsPanel.GetComponent<ActivityTips>();
                     // The same optional boolean from msg.param decides delete-or-hide for the
                     // activity, summon and equipment tips alike.
                     if (msg.param != null)
                     {
                         isDelete = (bool)msg.param;
                     }
-                    toempactivityTipsScript.CloseActivity(isDelete);
+                    activityTipsScript.CloseActivity(isDelete);
                 }
                 if (activateTipsPanel != null)
                 {
-                    toempactivateTipsScript = activateTipsPanel.GetComponent<ActivateTips>();
+                    activateTipsScript = activateTipsPanel.GetComponent<ActivateTips>();
                     if (msg.param != null)
                     {
                         isDelete = (bool)msg.param;
                     }
-                    toempactivateTipsScript.CloseActivate(isDelete);
+                    activateTipsScript.CloseActivate(isDelete);
                 }
                 // A pending exchange is completed by clicking it, not discarded, and the flag is
                 // then reset.
                 if (ChatMessage.isChangItem && changItemTipsPanel != null)
                 {
-                    toempchangItemTipsScripts = changItemTipsPanel.GetComponent<ChangItemTips>();
-                    toempchangItemTipsScripts.ChangeItem_Click();
+                    changItemTipsScript = changItemTipsPanel.GetComponent<ChangItemTips>();
+                    changItemTipsScript.ChangeItem_Click();
                     ChatMessage.isChangItem = false;
                 }
                 if (mTSTIPSList.Count > 0)
                 {
-                    for (toempNum = 0; toempNum < mTSTIPSList.Count; toempNum++)
+                    for (num = 0; num < mTSTIPSList.Count; num++)
                     {
-                        UnityEngine.Object.Destroy(mTSTIPSList[toempNum]);
+                        UnityEngine.Object.Destroy(mTSTIPSList[num]);
                     }
                     mTSTIPSList.Clear();
                 }
                 if (equipTipsPanel != null)
                 {
-                    toempequipTipsScript = equipTipsPanel.GetComponent<EquipTips>();
+                    equipTipsScript = equipTipsPanel.GetComponent<EquipTips>();
                     if (msg.param != null)
                     {
                         isDelete = (bool)msg.param;
                     }
-                    toempequipTipsScript.CloseShowEquipTips(isDelete);
+                    equipTipsScript.CloseShowEquipTips(isDelete);
                 }
                 // The preview notice is refreshed after all tips are gone.
                 FunPreNotice.Refresh();
@@ -1068,13 +1053,12 @@ public partial class UIMsgReceive : MonoBehaviour
                 {
                     if (ChatMessage.isChangItem && changItemTipsPanel != null)
                     {
-                        tempchangItemTipsScript = changItemTipsPanel.GetComponent<ChangItemTips>();
-                        tempchangItemTipsScript.ChangeItem_Click();
+                        changItemTipsScript = changItemTipsPanel.GetComponent<ChangItemTips>();
+                        changItemTipsScript.ChangeItem_Click();
                         ChatMessage.isChangItem = false;
                     }
                     PanelOut(true);
-                    list = new FullShieldWindowMsg("close", null, null);
-                    msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                    msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
                     uiToui(msgdata);
                     loadAssetBundle("newfunctiontipsspecial",
                         (retVal, param) =>
@@ -1095,8 +1079,7 @@ public partial class UIMsgReceive : MonoBehaviour
                 break;
             case (int)Msgtype.eMsgType.OPEN_DISCOUNT_SHOPPING://冲值商店
                 PanelOut(true);
-                list = new FullShieldWindowMsg("close", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
                 uiToui(msgdata);
                 loadAssetBundle("discountshopping",
                         loadDiscountShopping);
@@ -1118,8 +1101,7 @@ public partial class UIMsgReceive : MonoBehaviour
                     dungeonsScript.Init(msg.param);
                 }
                 PanelOut(true);
-                list = new FullShieldWindowMsg("close", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
                 uiToui(msgdata);
                 loadAssetBundle("dungeonspanel", loadDungeonsPanel, msg.param);
                 break;
@@ -1131,19 +1113,17 @@ public partial class UIMsgReceive : MonoBehaviour
                 break;
             case (int)Msgtype.eMsgType.OPEN_DRAW://打开幸运转盘
                 PanelOut(true);
-                list = new FullShieldWindowMsg("close", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
                 uiToui(msgdata);
                 // The draw window is opened only after the close message has been handled, so it
                 // is not caught by that close.
-                list = new FullShieldWindowMsg("抽奖", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("抽奖", null, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 uiToui(msgdata);
                 break;
             case (int)Msgtype.eMsgType.OPEN_ASSISTANT://打开小助手
                 PanelOut(true);
-                list = new FullShieldWindowMsg("close", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
                 uiToui(msgdata);
                 loadAssetBundle("smallassistantpanel", loadSmallAssistant);
                 break;
@@ -1156,23 +1136,21 @@ public partial class UIMsgReceive : MonoBehaviour
                 break;
             case (int)Msgtype.eMsgType.OPEN_BFTZ://打开神壕榜
                 PanelOut(true);
-                list = new FullShieldWindowMsg("close", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
 		        uiToui(msgdata);
 		        // This opens the ranking window right after the close has been processed, in the
 		        // same order as the draw window.
-		        list = new FullShieldWindowMsg("神壕榜", null, null);
-		        msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+		        windowMsg = new FullShieldWindowMsg("神壕榜", null, null);
+		        msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
 		        uiToui(msgdata);
                 break;
             case (int)Msgtype.eMsgType.OPEN_NEW_YEAR://打开新年时装界面
                 PanelOut(true);
-                list = new FullShieldWindowMsg("close", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_CLOSE, null);
                 uiToui(msgdata);
                 // The New Year outfit window follows the same close-then-open order.
-                list = new FullShieldWindowMsg("新年时装", null, null);
-                msgdata = new InterSource.Msgparam(1, (int)base_enum._eUIDirectionType.SHOW_OUT_START, list);
+                windowMsg = new FullShieldWindowMsg("新年时装", null, null);
+                msgdata = new InterSource.Msgparam(MsgTypeID.eFullShield, (int)base_enum._eUIDirectionType.SHOW_OUT_START, windowMsg);
                 uiToui(msgdata);
                 break;
         }
