@@ -5,7 +5,7 @@ using UnityEngine;
 using ZalvaNo;
 
 /// <summary>
-/// UIMsgReceive 的其余部分：场景里的界面、各界面状态、消息处理表，以及只有它启动的监听和计时。
+/// UIMsgReceive 的界面部分：场景里的界面、各界面状态、消息处理表，以及只有它启动的监听和计时。
 /// 动态界面从热更目录的 name.assetbundle 加载，放到 Windows 下；有参数时交给界面的 Init。
 /// </summary>
 public partial class UIMsgReceive : MonoBehaviour
